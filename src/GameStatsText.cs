@@ -1,0 +1,49 @@
+using UnityEngine;
+using System.Collections;
+
+public class GameStatsText : MonoBehaviour {
+
+    public static GameStatsText Insatnce;
+    public UnityEngine.UI.Text StatsText;
+    public string Stats;
+    public float TimeToWait;
+    public string TextT;
+
+    void Awake()
+    {
+        Insatnce = this;
+    }
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update ()
+    {
+        if (Input.GetKeyDown(KeyCode.KeypadEnter))
+        {
+            ShowText(TextT);
+        }
+	}
+
+    void ShowText(string message)
+    {
+        StartCoroutine("Show", message); 
+    }
+    /// <summary>
+    /// Appends the line, then after TimeToWait removes every occurrence of the message, including
+    /// identical lines shown by other calls.
+    /// </summary>
+    IEnumerator Show(string message)
+    {
+        Stats = message + "\n";
+
+        StatsText.text += Stats;
+
+        yield return new WaitForSeconds(TimeToWait);
+        StatsText.text = StatsText.text.Replace(message, string.Empty);
+        print("removed");
+    }
+}

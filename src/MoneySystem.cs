@@ -1,0 +1,30 @@
+using UnityEngine;
+public class MoneySystem {
+	/// <summary>
+	/// No balance check, so a balance can go below zero and nothing is stored.
+	/// </summary>
+	public static void AddCoins(int coins)
+    {
+        GameData.Coins += coins;
+    }
+	public static void AddCash(int cash)
+	{
+		GameData.Cash += cash;
+	}
+	public static void DeductCoins(int coins)
+	{
+        GameData.Coins -= coins;
+	}
+	public static void DeductCash(int cash)
+	{
+        GameData.Cash -= cash;
+	}
+
+    public static void Save()
+    {
+    }
+
+    public static void load()
+    {
+    }
+}
