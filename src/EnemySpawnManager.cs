@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 
 /// <summary>
 /// Spawns Photon-networked enemy tanks in campaign mode, picks tougher types as kills rise, and

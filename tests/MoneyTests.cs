@@ -1,0 +1,26 @@
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class MoneyTests
+{
+	[Fact]
+	public void J17_AddAndDeductCoinsAndCash()
+	{
+		GameData.Coins = 100;
+		GameData.Cash = 5;
+		MoneySystem.AddCoins(50);
+		MoneySystem.DeductCoins(30);
+		MoneySystem.AddCash(2);
+		MoneySystem.DeductCash(4);
+		Assert.Equal(120, GameData.Coins);
+		Assert.Equal(3, GameData.Cash);
+	}
+
+	[Fact]
+	public void J18_ConnectivityIsFalseWithoutInternet()
+	{
+		Assert.False(Connectivity.Check());
+	}
+}
