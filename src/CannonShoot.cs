@@ -200,9 +200,8 @@ public class CannonShoot : MonoBehaviour
 								soundSource1.transform.position = hit.transform.position;
 								soundSource1.AddComponent<AudioSource>();
 								soundSource1.GetComponent<AudioSource>().PlayOneShot(MetalImpactSound);
-								// The source is removed after the clip length; this reads the
-								// source's clip, which PlayOneShot does not set.
-								Destroy(soundSource1, soundSource1.GetComponent<AudioSource>().clip.length);
+								// The source is removed once the impact clip has played.
+								Destroy(soundSource1, MetalImpactSound.length);
 							}
 
 							PopManager.Instance.Pop(hit.transform, 1.0f, 1f, Damage.ToString(), Color.red);
@@ -225,10 +224,7 @@ public class CannonShoot : MonoBehaviour
 
 						if (hit.transform.gameObject.layer == LayerMask.NameToLayer("DamageObject"))
 						{
-							// Health is copied into a local, so this subtraction does not change
-							// the object.
-							float TargetsHealth = hit.transform.GetComponent<DamageObject>().Health;
-							TargetsHealth -= Damage;
+							hit.transform.GetComponent<DamageObject>().Health -= Damage;
 						}
 					}
 				}

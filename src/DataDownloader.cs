@@ -33,7 +33,7 @@ public class DataDownloader : MonoBehaviour
         Progressbar.minValue = 0;
         if (File.Exists(Application.dataPath + "/" + DataLocation) == true)
         {
-            StartCoroutine("LoadLevel");
+            StartCoroutine("LoadData");
         }
         else
         {

@@ -75,6 +75,9 @@ public class GameManager : MonoBehaviour {
 
         if (GameModes.Multiplayer)
         {
+            Player = NetworkPlayerObject.Instance.Player;
+            if(Player != null)
+            kills = Player.GetComponentInChildren<CannonShoot>().Kills;
         }
     }
 
@@ -207,8 +210,9 @@ public class GameManager : MonoBehaviour {
         else if (GameModes.Multiplayer)
         {
             GameOverScreen.Menu.isEnabled = true;
-            // In multiplayer the screen is hidden again once the tally ends.
+            // In multiplayer the score list takes the game over screen's place once the tally ends.
             GameOverScreen.gameObject.SetActive(false);
+            MultiPlayerGlobalScene.Instance.OnShowScoreList();
         }
     }
 

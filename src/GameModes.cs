@@ -11,6 +11,40 @@ public class GameModes : MonoBehaviour {
     void Start () {
 	
 	}
+
+    /// <summary>
+    /// The campaign runs in an offline room, as GameManager.PlayAgain makes it.
+    /// </summary>
+    public void PlayCampaign()
+    {
+        Campaign = true;
+        Multiplayer = false;
+        PhotonNetwork.offlineMode = true;
+        if (!PhotonNetwork.inRoom)
+        {
+            PhotonNetwork.CreateRoom("offlineRoom");
+        }
+    }
+
+    /// <summary>
+    /// Multiplayer connects, then joins a random room or creates one when none is open.
+    /// </summary>
+    public void PlayMultiplayer()
+    {
+        Multiplayer = true;
+        Campaign = false;
+        PhotonNetwork.ConnectUsingSettings("1.0");
+    }
+
+    void OnJoinedLobby()
+    {
+        PhotonNetwork.JoinRandomRoom();
+    }
+
+    void OnPhotonRandomJoinFailed()
+    {
+        PhotonNetwork.CreateRoom(null);
+    }
 	
 	// Update is called once per frame
 	void Update () {

@@ -114,6 +114,7 @@ public class LoginSystem : MonoBehaviour {
 	public void offlinemode() {
 		message = string.Empty;
 		if (GameData.username != null) {
+			GO ();
 		} else {
 			message += "Please register atleast one username in order to use offline mode";
 		}
@@ -175,6 +176,6 @@ public class LoginSystem : MonoBehaviour {
 	}
 	IEnumerator Load()
 	{
-		return null;
+		yield return SceneManager.LoadSceneAsync(AfterLoginScene);
 	}
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 public class MoneySystem {
 	/// <summary>
-	/// No balance check, so a balance can go below zero and nothing is stored.
+	/// No balance check, so a balance can go below zero; Save stores it.
 	/// </summary>
 	public static void AddCoins(int coins)
     {
@@ -22,9 +22,11 @@ public class MoneySystem {
 
     public static void Save()
     {
+        Saver.save();
     }
 
     public static void load()
     {
+        Saver.Load();
     }
 }

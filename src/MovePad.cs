@@ -33,12 +33,10 @@ public class MovePad : MonoBehaviour {
 				foreach (Touch touch in Input.touches) {
 					switch (touch.phase) {
 					case TouchPhase.Began:
-						// On touch, the deltaPosition is read rather than the position, so a newly
-						// started touch gives roughly zero.
-						FirstTouchPos = touch.deltaPosition;
+						FirstTouchPos = touch.position;
 						break;
 					case TouchPhase.Moved:
-						SecondTouchPos = touch.deltaPosition;
+						SecondTouchPos = touch.position;
 						break;
 					case TouchPhase.Canceled:
 						
@@ -67,10 +65,12 @@ public class MovePad : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Zeroes the axis, but the drag positions are kept, so the next Update restores the axis.
+	/// Zeroes the axis and the drag positions, so the pad comes to rest.
 	/// </summary>
 	void Normalize()
 	{
 		InputAxis = new Vector2 (0, 0);
+		FirstTouchPos = Vector2.zero;
+		SecondTouchPos = Vector2.zero;
 	}
 }
