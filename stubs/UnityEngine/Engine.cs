@@ -25,6 +25,8 @@ namespace UnityEngine
 		public static event Action BeforeFrame, OnReset;
 
 		internal static IEnumerable<GameObject> Live() => objects.Where(g => !g.destroyed).ToList();
+		/// <summary>Every object of the loaded scenes, active or not.</summary>
+		public static GameObject[] Objects() => Live().ToArray();
 		internal static IEnumerable<Object> FindAll(Type type) => Live().Where(g => g.activeInHierarchy)
 			.SelectMany(g => type == typeof(GameObject) ? new Object[] { g } : g.components.Where(type.IsInstanceOfType).ToArray<Object>());
 		internal static IEnumerable<GameObject> Tree(GameObject g) => new[] { g }.Concat(g.transform.children.ToList().SelectMany(c => Tree(c.gameObject)));
