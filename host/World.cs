@@ -270,7 +270,7 @@ public static class World
 		var box = Go("MessageBoxHolder", ui, true).AddComponent<MessageBox>();
 		box.Box = Hidden(Go("MessagePanel", box.gameObject, true));
 		box.MessageText = Label(box.Box, "MessageText");
-		box.ButtonText = Button(box.Box, "MessageButton", "", Call(box, "Close")).GetComponentInChildren<UILabel>();
+		box.ButtonText = Button(box.Box, "MessageButton", "", Call(box, "Close")).GetComponentInChildren<UILabel>(true);
 
 		Garage(garageMenu.gameObject).BattleButton = Button(garageMenu.gameObject, "BattleButton", "Battle", Call(menus, "SetMenu", modesMenu));
 
@@ -305,7 +305,7 @@ public static class World
 		Button(garage.BuyHub, "BuyWithCash", "Buy (cash)", Call(garage, "OnBuyWithCash"));
 		var equip = Button(panel, "EquipButton", "", Call(garage, "OnEquipButton"));
 		garage.EquipButton = equip.gameObject;
-		garage.EquipButtonLabel = equip.GetComponentInChildren<UILabel>();
+		garage.EquipButtonLabel = equip.GetComponentInChildren<UILabel>(true);
 		garage.MessageBox = Hidden(Label(panel, "NotEnoughMoney", "Not enough money").gameObject);
 		Button(garage.MessageBox, "CloseNotEnoughMoney", "OK", Call(garage, "CloseMessage"));
 
@@ -338,6 +338,9 @@ public static class World
 		manager.Crosshair = Go("Crosshairs", hud, true);
 		Img(manager.Crosshair, "CrosshairStationary", "CrosshairStationary");
 		Img(manager.Crosshair, "CrosshairMoving", "CrosshairMoving");
+		var sight = Go("BarrelSight", manager.Crosshair, false, 0, 1.5f, 2).AddComponent<crosshair>();
+		Body(sight.gameObject, 0, true);
+		sight.bulletspawn = sight.transform; sight.Damp = 0.1f;
 		manager.MiniMap = Go("MiniMap", hud, true);
 		manager.SettingsButton = Go("Settings", hud, true);
 		var settings = manager.SettingsButton.AddComponent<InGameSettings>();
@@ -397,10 +400,10 @@ public static class World
 		var view = Go("ViewSwitch").AddComponent<CustomNetworkView>();
 		view.MyViewObjects = new[] { Go("OwnerView", view.gameObject) };
 		view.PublicViewObjects = new[] { Go("PublicView", view.gameObject) };
-		Scenery(spawn.transform);
+		Scenery(spawn.transform, sight);
 	}
 
-	static void Scenery(Transform spawn)
+	static void Scenery(Transform spawn, crosshair sight)
 	{
 		Go("Water").AddComponent<MeshRenderer>().gameObject.AddComponent<RealisticWater>();
 		Go("WaterBottom").AddComponent<MeshRenderer>().gameObject.AddComponent<RealisticWater_Bottom>();
@@ -425,6 +428,7 @@ public static class World
 		var overview = Go("OverviewCamera", null, false, 0, 30, -30);
 		overview.AddComponent<Camera>();
 		overview.AddComponent<LookAtPlayer>();
+		sight.MainCamera = overview.GetComponent<Camera>();
 		var map = Go("MapCamera", null, false, 0, 50, 0);
 		map.AddComponent<Camera>().orthographic = true;
 		map.AddComponent<TouchCamera>();

@@ -3,10 +3,10 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class MoneyTests
+public class MoneyTests : GameTest
 {
 	[Fact]
-	public void J17_AddAndDeductCoinsAndCash()
+	public void J17_AddDeductSaveAndLoad()
 	{
 		GameData.Coins = 100;
 		GameData.Cash = 5;
@@ -14,6 +14,11 @@ public class MoneyTests
 		MoneySystem.DeductCoins(30);
 		MoneySystem.AddCash(2);
 		MoneySystem.DeductCash(4);
+		Assert.Equal(120, GameData.Coins);
+		Assert.Equal(3, GameData.Cash);
+		MoneySystem.Save();
+		GameData.Coins = GameData.Cash = 0;
+		MoneySystem.load();
 		Assert.Equal(120, GameData.Coins);
 		Assert.Equal(3, GameData.Cash);
 	}

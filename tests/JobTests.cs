@@ -1,0 +1,293 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>One short test a job of shared/jobs.md, played as the host plays it.</summary>
+public class JobTests : GameTest
+{
+	[Fact]
+	public void J1_DownloadsThenLoadsSavesAndGoesStraightOnLater()
+	{
+		PlayerPrefs.SetInt("Coins", 500);
+		Load("Downloader");
+		Until(() => Scene == "Startup");
+		Assert.Equal("Startup", Scene);
+		Assert.Equal(500, GameData.Coins);
+		Assert.Single(Directory.GetFiles(Dir, "*.obb"));
+
+		GameData.Coins = 0;
+		Engine.Reset();
+		World.Setup(Dir, "http://127.0.0.1:1");
+		Load("Downloader");
+		Run("wait 0.1");
+		Assert.Equal("Startup", Scene);
+		Assert.Equal(500, GameData.Coins);
+	}
+
+	[Fact]
+	public void J2_IntroLoadsLoginAndManagersOutliveScenes()
+	{
+		Load("Startup");
+		Run("wait 9");
+		Assert.Equal("Login", Scene);
+
+		Garage();
+		var kept = new Object[] { LoadingScreen.Instance, MusicManager.Instance, AdvertisementHandler._Instance, Purchaser.Instance };
+		Assert.True(MusicManager.Instance.GetComponent<AudioSource>().isPlaying);
+		Load("Test");
+		Assert.All(kept, o => Assert.True(o));
+	}
+
+	[Fact]
+	public void J3_RegisterLogInAndGoOn()
+	{
+		Load("Login");
+		Run("wait 0.1", "click RegisterTab", "type RegUsername carol", "type RegEmail carol@example.com", "type RegPassword pw", "type RegRepassword pw", "click Register", "wait 0.1");
+		Assert.Equal("Registration successful", Text("Message"));
+		Assert.Equal(Color.green, Find<UISprite>("MessageBox").color);
+		Assert.Equal("carol", PlayerPrefs.GetString("Username"));
+		Run("click LoginTab", "type LogUsername carol", "type LogPassword pw", "click Login", "wait 0.1");
+		Assert.Equal("Login successful", Text("Message"));
+		Run("click PlayOn", "wait 0.1");
+		Assert.Equal("GarageMain", Scene);
+	}
+
+	[Fact]
+	public void J4_MenusSwitchAndBackQuitsFromMain()
+	{
+		Garage();
+		Run("click ShopButton");
+		Assert.True(Find<MainMenu>("ShopPanel").IsOpen);
+		Assert.False(Find<MainMenu>("MainPanel").IsOpen);
+		Run("key Escape");
+		Assert.True(Find<MainMenu>("MainPanel").IsOpen);
+		Run("click CreditsButton");
+		Assert.True(Find("CreditsWindow").activeSelf);
+		Run("click CreditsButton", "click BackButton");
+		Assert.False(Find("CreditsWindow").activeSelf);
+		Assert.True(Application.quitRequested);
+	}
+
+	[Fact]
+	public void J5_BuyEquipAndKeepAfterRestart()
+	{
+		GameData.Coins = 6000;
+		Garage();
+		Run("click GarageButton", "click M60Button", "click BuyWithCoins", "wait 0.1");
+		Assert.Equal(1000, GameData.Coins);
+		Assert.Equal("M60", GameData.SelectedTank);
+		Assert.Equal("Equiped", Text("EquipButtonText"));
+		Run("click Info");
+		Assert.False(Find("BattleButton").activeSelf);
+		Run("click CloseInfo");
+		Assert.True(Find("BattleButton").activeSelf);
+		Assert.Equal("T90", Find<CurrentTank>("CurrentTank").ActiveTank.name);
+
+		GameData.Coins = 0;
+		GameData.SelectedTank = "T90";
+		Saver.Load();
+		Assert.Equal(1000, GameData.Coins);
+		Assert.Equal("M60", GameData.SelectedTank);
+		Assert.Contains("M60", GameData.BoughtTanks);
+	}
+
+	[Fact]
+	public void J6_PurchaseFailsUnpaidAndSaysSo()
+	{
+		Garage();
+		Run("click ShopButton", "click Buy_starterpack_coins");
+		Assert.True(Find("MessagePanel").activeSelf);
+		Assert.Equal("Purchase Failed , Reason :PaymentDeclined", Text("MessageText"));
+		Run("click MessageButton");
+		Assert.False(Find("MessagePanel").activeSelf);
+	}
+
+	[Fact]
+	public void J7_LevelLoadsBehindLoaderAndBannerCloses()
+	{
+		Garage();
+		Assert.True(Object.FindObjectOfType<AdMobPlugin>().bannerVisible);
+		Run("click PlayButton", "click Campaign");
+		Find<LoadLevel>("DesertLoader").Load();
+		Assert.True(Find("Loader").activeSelf);
+		Engine.Step();
+		Assert.Equal("Desert", Scene);
+		Assert.False(LoadingScreen.Instance.GameLoadingScreen.activeSelf);
+		Assert.False(Object.FindObjectOfType<AdMobPlugin>().bannerVisible);
+	}
+
+	[Fact]
+	public void J8_CampaignSpawnsFightsAndHitsTheBarrel()
+	{
+		Campaign();
+		Assert.True(Find("TankControls").activeSelf);
+		Assert.True(GameTime.GameStarted);
+		var enemy = Find<EnemyHealth>("Body");
+		Assert.Equal("EnemyTank1", Find<FloatingBar>("FloatingBar(Clone)").Name.text);
+		Run("click Shoot");
+		Assert.True(Find<DamageObject>("BarrelBody").Health < 30);
+		Assert.True(Find<Image>("CannonReload").fillAmount < 0.1f);
+		Assert.True(Tank.transform.position.z < 0);
+		Run("wait 3", "click Shoot", "wait 3", "click Shoot");
+		Assert.True(enemy.Armour < enemy.MaxArmour);
+		Assert.Single(Engine.Objects(), g => g.name == "Pop(Clone)");
+	}
+
+	[Fact]
+	public void J9_GameOverTalliesOnceSavesAndReturns()
+	{
+		Campaign();
+		Tank.GetComponent<CannonShoot>().Kills = 3;
+		Tank.GetComponent<TankHealth>().CurrentArmor = 0;
+		Run("wait 20");
+		Assert.Equal(300, GameData.Coins);
+		Assert.Equal(150, GameData.PlayerXp);
+		Assert.Equal(300, PlayerPrefs.GetInt("Coins"));
+		Assert.Equal("3", Text("KillsText"));
+		Assert.Equal("300", Text("CoinsEarnedText"));
+		Assert.Equal("0", Text("CashEarnedText"));
+		Assert.Equal(1, Object.FindObjectOfType<AdMobPlugin>().interstitialsShown);
+		Run("click PlayAgain", "wait 4");
+		Assert.Equal("Airport", Scene);
+		Assert.True(Tank);
+		Run("click Leave", "wait 6", "click Menu", "wait 0.1");
+		Assert.Equal("GarageMain", Scene);
+		Assert.False(GameModes.Campaign);
+	}
+
+	[Fact]
+	public void J10_MultiplayerMatchEndsWithScoreList()
+	{
+		Multiplayer();
+		Assert.True(GameTime.GameStarted);
+		Assert.Same(Tank, NetworkPlayerObject.Instance.Player);
+		Tank.GetComponent<CannonShoot>().Kills = 2;
+		GameTime.Instance.PlayTime = 61;
+		Run("wait 2");
+		Assert.False(PhotonNetwork.room.open);
+		Assert.Equal(2, GameManager.Instance.kills);
+		Run("wait 75");
+		Assert.True(Find("ScoreList").activeSelf);
+		var rows = Find("ScoreGrid").GetComponentsInChildren<PlayerNameAndScore>();
+		Assert.Equal(new[] { "alice|0|T90|0", "bob|0|Abrams|0" }.Length, rows.Length);
+		Assert.Equal("bob", rows[1].PlayerName.text);
+		Assert.Equal("Abrams", rows[1].Vehicle.text);
+		Assert.Equal(200, GameData.Coins);
+	}
+
+	[Fact]
+	public void J11_CapturingTheFlagWinsAfterTheCountdown()
+	{
+		Multiplayer();
+		Run("click Shoot", "wait 3", "click Shoot", "wait 3", "click Shoot", "wait 1");
+		Assert.True(Find("CaptureButton").activeSelf);
+		Run("click CaptureButton");
+		Assert.True(Flag.IsFlagCaptured);
+		Assert.Same(Tank, Flag.FlagHolder);
+		Run("wait 29");
+		Assert.False(MultiPlayerGlobalScene.IsGameOver);
+		Run("wait 3");
+		Assert.True(MultiPlayerGlobalScene.IsGameOver);
+	}
+
+	[Fact]
+	public void J12_CamerasOrbitZoomPanAndFollow()
+	{
+		Campaign();
+		var cam = Find<OrbitCameraMobile>("TankCamera");
+		Run("pad 1 0", "wait 1", "pad 0 0");
+		Assert.InRange(cam.transform.eulerAngles.y, 5, 15);
+		Run("click Zoom");
+		Assert.True(cam.ZoomedIn);
+		Run("pad 0 -1", "wait 10", "pad 0 0");
+		Assert.Equal(cam.Max, cam.transform.eulerAngles.x, 1);
+		Run("mouse 1 0");
+		Assert.Equal(1, Find("SpectatorCamera").transform.eulerAngles.y, 1);
+		var map = Find<Camera>("MapCamera");
+		Run("touch 600 300", "touch 500 300");
+		Assert.Equal(100 * 5 / 720f * 2, map.transform.position.x, 3);
+		Run("touch 600 300 700 300", "touch 550 300 750 300", "touch");
+		Assert.Equal(2.5f, map.orthographicSize, 2);
+		Assert.True(Find("FollowCamera").transform.position.z < -10 + 0.01f);
+		Assert.Equal(Find("OverviewCamera").transform.rotation, Find("Compass").transform.rotation);
+		Assert.Equal(Quaternion.LookRotation(Tank.transform.position - Find("OverviewCamera").transform.position), Find("OverviewCamera").transform.rotation);
+	}
+
+	[Fact]
+	public void J13_HudBarsStatsPadAndOwnerObjects()
+	{
+		Campaign();
+		var bar = Find<FloatingBar>("FloatingBar(Clone)");
+		Assert.Equal(Camera.main.WorldToScreenPoint(bar.Target.position + Vector3.up), bar.transform.position);
+		Run("key KeypadEnter");
+		Assert.Equal("Enemy tank spotted\n", Find<Text>("StatsText").text);
+		Run("wait 3");
+		Assert.Equal("\n", Find<Text>("StatsText").text);
+		Run("touch 100 100", "touch 160 140", "touch 200 200", "wait 0.1");
+		Assert.Equal(new Vector2(100, 100), Find<MovePad>("MovePad").InputAxis);
+		Run("touch", "wait 0.1");
+		Assert.Equal(Vector2.zero, Find<MovePad>("MovePad").InputAxis);
+		Assert.True(Find("TankHud").activeSelf);
+		Assert.False(Find("NamePlate").activeSelf);
+		Assert.False(Find("OwnerView").activeSelf);
+		Assert.True(Find("PublicView").activeSelf);
+		Find("EnemyTank1(Clone)").transform.position = new Vector3(0, 0, -60);
+		Run("wait 0.1");
+		Assert.False(bar.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void J14_SceneryScrollsAndSwitchesOff()
+	{
+		Campaign();
+		Assert.Equal(Time.time * 0.005f, Find<Renderer>("Water").material.GetTextureOffset("_MainTex").x, 4);
+		Assert.Equal(2, Find<Renderer>("WaterBottom").material.GetTextureScale("_BumpMap").x);
+		Assert.False(Find<GSDRoad>("Road").enabled);
+		Assert.Null(Find<Rigidbody>("RoadPiece"));
+		Assert.Equal(3, Find<MeshCombiner>("Buildings").Renderer.Length);
+	}
+
+	[Fact]
+	public void J15_SoundFollowsSettings()
+	{
+		Campaign();
+		GameSettings.GameVolume = 0.5f;
+		GameSettings.Sound = true;
+		Run("wait 0.1");
+		var source = Find<AudioSource>("GameAudio");
+		Assert.Equal(0.5f, source.volume);
+		Assert.True(source.mute);
+		var clip = new AudioClip { length = 2 };
+		GameAudio.Instance.PlayAudio(clip, GameAudio.SoundPlayMode.PlayOneShot);
+		Assert.Equal(1, source.oneShots);
+		GameAudio.Instance.PlayAudio(clip, GameAudio.SoundPlayMode.PlayNormal);
+		Assert.True(source.isPlaying);
+	}
+
+	[Fact]
+	public void J16_LeavingEndsTheMatchInEitherMode()
+	{
+		Campaign();
+		Run("click Leave");
+		Assert.False(Tank);
+		Run("wait 4");
+		Assert.True(Find<UIButton>("Menu").isEnabled);
+
+		Multiplayer();
+		Run("click Leave", "wait 6");
+		Assert.False(PhotonNetwork.connected);
+		Assert.True(Find("ScoreList").activeSelf);
+	}
+
+	[Fact]
+	public void J19_TestSceneMakesAnOfflineRoom()
+	{
+		Load("Test");
+		Run("wait 4.9");
+		Assert.False(PhotonNetwork.inRoom);
+		Run("wait 0.2");
+		Assert.Equal("aaa", PhotonNetwork.room.name);
+	}
+}
