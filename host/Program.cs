@@ -61,6 +61,9 @@ public static class Commands
 		Flush();
 	}
 
+	/// <summary>Active and not inside a closed menu, which stands off screen.</summary>
+	static bool Visible(GameObject g) => g.activeInHierarchy && g.GetComponentsInParent<MainMenu>().All(m => m.IsOpen);
+
 	static GameObject Find(string name) => GameObject.Find(name) ?? Engine.Objects().FirstOrDefault(g => g.name == name);
 	static float F(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 
@@ -111,8 +114,8 @@ public static class Commands
 
 	static void Click(string name)
 	{
-		var g = GameObject.Find(name);
-		if (g == null) { Out.WriteLine("no active button " + name); return; }
+		var g = Engine.Objects().FirstOrDefault(o => o.name == name && Visible(o));
+		if (g == null) { Out.WriteLine("no button " + name + " on screen"); return; }
 		bool done;
 		if (g.GetComponent<ETCButton>() is ETCButton etc)
 		{
@@ -132,7 +135,7 @@ public static class Commands
 		Out.WriteLine("scene: " + scene + (PhotonNetwork.inRoom ? "; room " + PhotonNetwork.room.name + " with " + PhotonNetwork.room.playerCount + " player(s)" + (PhotonNetwork.room.open ? "" : ", closed") : PhotonNetwork.connected ? "; connected" : ""));
 		var menus = Engine.Objects().Select(g => g.GetComponent<MainMenu>()).Where(m => m != null && m.IsOpen).Select(m => m.name);
 		if (menus.Any()) Out.WriteLine("open menus: " + string.Join(", ", menus));
-		foreach (var g in Engine.Objects().Where(g => g.activeInHierarchy))
+		foreach (var g in Engine.Objects().Where(Visible))
 		{
 			string caption = g.GetComponentInChildren<UILabel>()?.text;
 			if (g.GetComponent<UIButton>() is UIButton ub) Out.WriteLine("  button " + g.name + (ub.isEnabled ? "" : " (disabled)") + ": " + caption);
@@ -152,7 +155,7 @@ public static class Commands
 		foreach (var c in g.GetComponents<Component>().Where(c => !(c is Transform)))
 		{
 			var values = c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Select(f => f.Name + "=" + Value(f.GetValue(c)))
-				.Concat(c.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Where(p => p.GetIndexParameters().Length == 0).Select(p => p.Name + "=" + Value(p.GetValue(c))));
+				.Concat(c.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.DeclaringType.IsSubclassOf(typeof(Component)) && p.GetIndexParameters().Length == 0).Select(p => p.Name + "=" + Value(p.GetValue(c))));
 			Out.WriteLine("  " + c.GetType().Name + ": " + string.Join(", ", values));
 		}
 	}
@@ -162,7 +165,7 @@ public static class Commands
 		null => "null",
 		UnityEngine.Object o => o ? o.name : "null",
 		string s => "\"" + s + "\"",
-		float f => f.ToString("0.##"),
+		float f => f.ToString("0.###"),
 		ETCAxis a => a.axisValue.ToString("0.##"),
 		IEnumerable e => "[" + string.Join(", ", e.Cast<object>().Select(Value)) + "]",
 		_ => v.ToString()

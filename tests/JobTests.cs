@@ -24,6 +24,12 @@ public class JobTests : GameTest
 		Run("wait 0.1");
 		Assert.Equal("Startup", Scene);
 		Assert.Equal(500, GameData.Coins);
+
+		Engine.Reset();
+		World.Setup(Directory.CreateDirectory(Path.Combine(Dir, "new")).FullName, "http://127.0.0.1:1");
+		Load("Downloader");
+		Until(() => Find<Text>("Info").text.Contains("refused"));
+		Assert.Equal("Downloader", Scene);
 	}
 
 	[Fact]

@@ -88,6 +88,12 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
 			Engine.Tree(this).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
+		public T[] GetComponentsInParent<T>()
+		{
+			var found = new List<T>();
+			for (var t = transform; t != null; t = t.parent) found.AddRange(t.gameObject.GetComponents<T>());
+			return found.ToArray();
+		}
 		public T GetComponentInParent<T>()
 		{
 			for (var t = transform; t != null; t = t.parent)

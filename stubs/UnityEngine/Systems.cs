@@ -224,6 +224,7 @@ namespace UnityEngine
 		public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out var v) ? v : Vector2.zero;
 		public void SetTextureScale(string name, Vector2 value) => scales[name] = value;
 		public Vector2 GetTextureScale(string name) => scales.TryGetValue(name, out var v) ? v : new Vector2(1, 1);
+		public override string ToString() => "offset " + GetTextureOffset("_MainTex") + " scale " + GetTextureScale("_MainTex");
 	}
 
 	public class Renderer : Component
