@@ -67,7 +67,7 @@ public static class World
 	}
 	static Rigidbody Body(GameObject g, float drag, bool kinematic = false)
 	{
-		var rb = g.GetComponent<Rigidbody>() ?? g.AddComponent<Rigidbody>();
+		var rb = g.AddComponent<Rigidbody>();
 		rb.drag = drag; rb.isKinematic = kinematic; rb.useGravity = false;
 		return rb;
 	}
