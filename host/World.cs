@@ -143,7 +143,8 @@ public static class World
 		var hud = Go("TankHud", tank, true);
 		var plate = Go("NamePlate", tank);
 		var cannon = tank.AddComponent<CannonShoot>();
-		cannon.ShootRaycast = true; cannon.nextFire = 3; cannon.Range = 100; cannon.LeastDamage = 20; cannon.MaxDamage = 40;
+		// The M60 fires shells instead of the raycast.
+		cannon.ShootRaycast = name != "M60"; cannon.ShootProjectiles = name == "M60"; cannon.nextFire = 3; cannon.Range = 100; cannon.LeastDamage = 20; cannon.MaxDamage = 40;
 		cannon.BulletSpawn = spawn.transform; cannon.Turrent = turret.transform; cannon.Tank = rb; cannon.RecoilForce = 2;
 		cannon.Explosion = prefabs["Explosion"].transform; cannon.Projectile = prefabs["Shell"].GetComponent<Rigidbody>(); cannon.ShootPower = 60;
 		cannon.progressbar = Img(hud, "CannonReload"); cannon.CrosshairReloadbar = Img(hud, "CrosshairReload"); cannon.CrosshairCentreReload = Img(hud, "CrosshairCentreReload");
@@ -165,7 +166,7 @@ public static class World
 		Hidden(flag.CaptureButton.gameObject);
 		tank.AddComponent<HighlighterController>();
 		var view = tank.AddComponent<CustomPhotonView>();
-		view.ObjectsToSwitchOn = new List<Transform> { hud.transform };
+		view.ObjectsToSwitchOn = new List<Transform> { hud.transform, cam.transform };
 		view.ObjectsToSwitchOff = new List<Transform> { plate.transform };
 		return tank;
 	}
@@ -192,6 +193,8 @@ public static class World
 		ai.EnemyTurrent = turret.transform; ai.EnemyBarrel = ai.Barrel = barrel.transform; ai.BulletSpawn = spawn.transform;
 		ai.Bullet = prefabs["EnemyShell"].GetComponent<Rigidbody>(); ai.Muzzle = prefabs["Muzzle"].transform; ai.Explosion = prefabs["Explosion"].transform;
 		ai.ShootRaycast = true;
+		// The first type fires shells besides its raycast.
+		ai.ShootProjectile = name == "EnemyTank1";
 		return root;
 	}
 	#endregion
@@ -378,13 +381,20 @@ public static class World
 		global.Container = Ui<UIGrid>(global.ScoreList, "ScoreGrid");
 		global.PlayerNameAndScoreHolder = prefabs["ScoreRow"];
 		Button(global.ScoreList, "ScoreMenu", "Menu", Call(manager, "Return"));
-		Go("MultiplayerTankSpawner", multi).AddComponent<MultiplayerTankSpawner>().SpawnPoints =
-			new[] { Go("SpawnA", multi, false, -5, 0, 0).transform, Go("SpawnB", multi, false, 5, 0, 0).transform };
+		// The spawn points face each other, with the barrel between them.
+		var spawnB = Go("SpawnB", multi, false, 0, 0, 24);
+		spawnB.transform.rotation = Quaternion.Euler(0, 180, 0);
+		Go("MultiplayerTankSpawner", multi).AddComponent<MultiplayerTankSpawner>().SpawnPoints = new[] { Go("SpawnA", multi).transform, spawnB.transform };
 		Go("NetworkPlayerObject", multi).AddComponent<NetworkPlayerObject>();
-		var flagBase = manager.FlagBase = Go("FlagBase", null, false, 0, 1, -10);
-		Box(flagBase, 30, 4, 6).isTrigger = true;
+		Go("OtherDevices", multi).AddComponent<OtherDevices>();
+		// The zone lies flat on the ground behind each spawn point, where recoil carries the tank;
+		// shells fly over it.
+		var flagBase = manager.FlagBase = Go("FlagBase", null, false, 0, 0, -10);
+		Box(flagBase, 30, 1, 6).isTrigger = true;
+		var farZone = Box(flagBase, 30, 1, 6);
+		farZone.isTrigger = true; farZone.center = new Vector3(0, 0, 44);
 		var flag = flagBase.AddComponent<Flag>();
-		flag.FlagPosition = Go("FlagPole", flagBase, false, 0, 2, 0).transform;
+		flag.FlagPosition = Go("FlagPole", flagBase, false, 0, 3, 0).transform;
 		flag.FlagObject = Go("FlagCloth", flag.FlagPosition.gameObject).transform;
 		flag.flag = flag.FlagObject.gameObject;
 
@@ -407,7 +417,7 @@ public static class World
 	{
 		Go("Water").AddComponent<MeshRenderer>().gameObject.AddComponent<RealisticWater>();
 		Go("WaterBottom").AddComponent<MeshRenderer>().gameObject.AddComponent<RealisticWater_Bottom>();
-		var tree = Go("Tree", null, false, 0, 1, -7);
+		var tree = Go("Tree", null, false, 0, 1, -5);
 		Body(tree, 0.5f, true);
 		Box(tree, 1, 4, 1);
 		tree.AddComponent<Tree>();

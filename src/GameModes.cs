@@ -13,12 +13,17 @@ public class GameModes : MonoBehaviour {
 	}
 
     /// <summary>
-    /// The campaign runs in an offline room, as GameManager.PlayAgain makes it.
+    /// The campaign runs in an offline room, as GameManager.PlayAgain makes it. Offline mode can't
+    /// start while connected, so a multiplayer connection is left first.
     /// </summary>
     public void PlayCampaign()
     {
         Campaign = true;
         Multiplayer = false;
+        if (PhotonNetwork.connected && !PhotonNetwork.offlineMode)
+        {
+            PhotonNetwork.Disconnect();
+        }
         PhotonNetwork.offlineMode = true;
         if (!PhotonNetwork.inRoom)
         {
@@ -27,12 +32,14 @@ public class GameModes : MonoBehaviour {
     }
 
     /// <summary>
-    /// Multiplayer connects, then joins a random room or creates one when none is open.
+    /// Multiplayer leaves offline mode, which drops the campaign's offline room, connects, then
+    /// joins a random room or creates one when none is open.
     /// </summary>
     public void PlayMultiplayer()
     {
         Multiplayer = true;
         Campaign = false;
+        PhotonNetwork.offlineMode = false;
         PhotonNetwork.ConnectUsingSettings("1.0");
     }
 

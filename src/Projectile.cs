@@ -30,6 +30,7 @@ public class Projectile : MonoBehaviour {
 			TankHealth health = hit.parent.GetComponentInChildren<TankHealth> ();
 			health.CurrentArmor -= Damage;
 			Shooter.DamageDone += Damage;
+			Shooter.ChangePlayerProperties ();
 			if (health.CurrentArmor <= 0) {
 				health.CurrentArmor = 0;
 				Shooter.Kills++;

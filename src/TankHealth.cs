@@ -17,8 +17,8 @@ public class TankHealth : MonoBehaviour {
 	void FixedUpdate () {
 		if (CurrentArmor <= 0) {
 			CurrentArmor = 0;
-			// The camera stays behind where the tank was.
-			GetComponentInChildren<Camera> ().transform.SetParent (null);
+			// The camera stays behind where the tank was; another player's copy has its camera off.
+			GetComponentInChildren<Camera> (true).transform.SetParent (null);
 			GameObject explosion = Instantiate (Explosion.gameObject, transform.position, transform.rotation) as GameObject;
 			Destroy (explosion, 1);
 			Destroy (gameObject);

@@ -1,6 +1,7 @@
 // Stand-in for Photon PUN classic (1.x API) and Photon's cloud: a game's server is not rebuilt, so
 // rooms live in this process. Callbacks reach the scripts at the start of the next frame, as PUN
-// dispatches them. The host can add another player to the room, as another device joining would.
+// dispatches them. The host can add another player to an online room, as another device joining
+// would, and stand that device's objects in the level as copies that it owns.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -98,7 +99,14 @@ public static class PhotonNetwork
 	public static bool offlineMode
 	{
 		get => offline;
-		set { if (value && !offline) Later("OnConnectedToMaster"); offline = value; }
+		set
+		{
+			if (value && online) { Debug.LogError("Offline mode can't start while connected: disconnect first."); return; }
+			// Leaving offline mode drops the offline room.
+			if (!value && offline && room != null) { rooms.Remove(room); room = null; }
+			if (value && !offline) Later("OnConnectedToMaster");
+			offline = value;
+		}
 	}
 	public static bool connected => offline || online;
 	public static bool inRoom => room != null;
@@ -109,6 +117,7 @@ public static class PhotonNetwork
 	public static bool ConnectUsingSettings(string gameVersion)
 	{
 		if (offline) return true;
+		if (online) { Debug.LogWarning("ConnectUsingSettings: already connected."); return false; }
 		online = true;
 		Later("OnJoinedLobby");
 		return true;
@@ -148,9 +157,10 @@ public static class PhotonNetwork
 		Later("OnDisconnectedFromPhoton");
 	}
 
-	/// <summary>Another device's player joins the room with its "TM" and "DMG" properties.</summary>
+	/// <summary>Another device's player joins the online room with its "TM" and "DMG" properties.</summary>
 	public static PhotonPlayer AddRemotePlayer(string name, string tank)
 	{
+		if (room == null || offline) throw new System.InvalidOperationException("no other device can join " + (room == null ? "before this one is in a room" : "an offline room"));
 		var p = new PhotonPlayer(room.players.Max(x => x.ID) + 1, false) { name = name };
 		p.customProperties["TM"] = tank;
 		p.customProperties["DMG"] = 0;
@@ -159,13 +169,16 @@ public static class PhotonNetwork
 		return p;
 	}
 
-	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group)
+	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group) => Instantiate(player, prefabName, position, rotation);
+
+	/// <summary>An object that owner's device instantiated, as the copy that this device receives.</summary>
+	public static GameObject Instantiate(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)
 	{
 		if (!inRoom) { Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room."); return null; }
 		var prefab = Resources.Load(prefabName) as GameObject;
 		if (prefab == null) { Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder."); return null; }
 		var go = Object.Instantiate(prefab, position, rotation);
-		foreach (var v in go.GetComponentsInChildren<PhotonView>(true)) { v.ownerId = player.ID; v.viewID = nextView++; }
+		foreach (var v in go.GetComponentsInChildren<PhotonView>(true)) { v.ownerId = owner.ID; v.viewID = nextView++; }
 		instantiated.Add(go);
 		return go;
 	}

@@ -22,6 +22,7 @@ public abstract class GameTest : IDisposable
 	{
 		SynchronizationContext.SetSynchronizationContext(null);
 		Engine.Reset();
+		UnityEngine.Random.InitState(1);
 		Environment.SetEnvironmentVariable("GAME_SERVER", Server.Address);
 		Commands.Out = Log;
 		Commands.SleepMs = 0;

@@ -169,24 +169,32 @@ public class JobTests : GameTest
 		Multiplayer();
 		Assert.True(GameTime.GameStarted);
 		Assert.Same(Tank, NetworkPlayerObject.Instance.Player);
-		Tank.GetComponent<CannonShoot>().Kills = 2;
+		var rival = Find("Abrams(Clone)");
+		Assert.False(rival.GetComponent<PhotonView>().isMine);
+		Assert.Same(Tank.GetComponentInChildren<Camera>(), Camera.main);
+		for (int i = 0; i < 20 && rival; i++) Run("click Shoot", "wait 3");
+		Assert.False(rival);
+		var cannon = Tank.GetComponent<CannonShoot>();
+		Assert.Equal(1, cannon.Kills);
 		GameTime.Instance.PlayTime = 61;
 		Run("wait 2");
 		Assert.False(PhotonNetwork.room.open);
-		Assert.Equal(2, GameManager.Instance.kills);
+		Assert.Equal(1, GameManager.Instance.kills);
 		Run("wait 75");
 		Assert.True(Find("ScoreList").activeSelf);
 		var rows = Find("ScoreGrid").GetComponentsInChildren<PlayerNameAndScore>();
-		Assert.Equal(new[] { "alice|0|T90|0", "bob|0|Abrams|0" }.Length, rows.Length);
+		Assert.Equal(2, rows.Length);
+		Assert.Equal(cannon.DamageDone.ToString(), rows[0].Damage.text);
 		Assert.Equal("bob", rows[1].PlayerName.text);
 		Assert.Equal("Abrams", rows[1].Vehicle.text);
-		Assert.Equal(200, GameData.Coins);
+		Assert.Equal(100, GameData.Coins);
 	}
 
 	[Fact]
 	public void J11_CapturingTheFlagWinsAfterTheCountdown()
 	{
 		Multiplayer();
+		Assert.DoesNotContain("Exception", Log.ToString());
 		Run("click Shoot", "wait 3", "click Shoot", "wait 3", "click Shoot", "wait 1");
 		Assert.True(Find("CaptureButton").activeSelf);
 		Run("click CaptureButton");

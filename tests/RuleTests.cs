@@ -101,6 +101,20 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
+	public void GameModes_EachModeLeavesTheOtherModesRoom()
+	{
+		Garage();
+		Run("click PlayButton", "click Campaign", "join bob Abrams");
+		Assert.Equal(1, PhotonNetwork.room.playerCount);
+		Run("click BackButton", "click PlayButton", "click Multiplayer", "wait 0.1");
+		Assert.False(PhotonNetwork.offlineMode);
+		Assert.NotEqual("offlineRoom", PhotonNetwork.room.name);
+		Run("click BackButton", "click PlayButton", "click Campaign");
+		Assert.True(PhotonNetwork.offlineMode);
+		Assert.Equal("offlineRoom", PhotonNetwork.room.name);
+	}
+
+	[Fact]
 	public void Purchaser_LevelWithReceiptIsAdded()
 	{
 		Garage();
