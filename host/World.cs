@@ -145,7 +145,7 @@ public static class World
 		var cannon = tank.AddComponent<CannonShoot>();
 		// The M60 fires shells instead of the raycast.
 		cannon.ShootRaycast = name != "M60"; cannon.ShootProjectiles = name == "M60"; cannon.nextFire = 3; cannon.Range = 100; cannon.LeastDamage = 20; cannon.MaxDamage = 40;
-		cannon.BulletSpawn = spawn.transform; cannon.Turrent = turret.transform; cannon.Tank = rb; cannon.RecoilForce = 2;
+		cannon.BulletSpawn = spawn.transform; cannon.Turrent = turret.transform; cannon.Tank = rb; cannon.RecoilForce = 2000;
 		cannon.Explosion = prefabs["Explosion"].transform; cannon.Projectile = prefabs["Shell"].GetComponent<Rigidbody>(); cannon.ShootPower = 60;
 		cannon.progressbar = Img(hud, "CannonReload"); cannon.CrosshairReloadbar = Img(hud, "CrosshairReload"); cannon.CrosshairCentreReload = Img(hud, "CrosshairCentreReload");
 		cannon.CannonButton = Ui<ETCButton>(hud, "CannonSelected"); cannon.GunButton = Ui<ETCButton>(hud, "GunSelected"); cannon.HitText = Txt(hud, "HitText");
@@ -180,7 +180,8 @@ public static class World
 		var body = Go("Body", root);
 		Box(Go("EnemyCollider", root, false, 0, 1, 0), 3, 2, 5, EnemyLayer);
 		var turret = Go("EnemyTurret", body, false, 0, 1.5f, 0);
-		var barrel = Go("EnemyBarrel", turret);
+		// The barrel sits beside the turret and takes its yaw.
+		var barrel = Go("EnemyBarrel", body, false, 0, 1.5f, 0);
 		var spawn = Go("EnemyBulletSpawn", barrel, false, 0, 0, 2);
 		var health = body.AddComponent<EnemyHealth>();
 		health.TankName = name; health.MaxArmour = armour;

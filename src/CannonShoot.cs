@@ -55,9 +55,6 @@ public class CannonShoot : MonoBehaviour
 
 		// Starting fully loaded lets the first shot fire at once.
 		currentfirerate = nextFire;
-		// Update also runs every frame, so with this repeat it runs extra times and reload fills
-		// faster than Time.deltaTime alone implies.
-		InvokeRepeating("Update", 1, .1f);
 
         // The shared controls are rewired only for the tank this client owns, so one tank's
         // handlers never pile onto another's.
@@ -143,14 +140,12 @@ public class CannonShoot : MonoBehaviour
 
 	/// <summary>
 	/// Runs on every client through the RPC, so hits, damage and effects are applied once per
-	/// client that receives it.
+	/// client that receives it, all with the damage that the shooter rolled.
 	/// </summary>
 	[PunRPC]
-	public void Shoot1()
+	public void Shoot1(int damage)
 	{
-		// Integer Random.Range leaves out the upper bound, so damage runs from LeastDamage to
-		// MaxDamage - 1.
-		Damage = UnityEngine.Random.Range(LeastDamage,MaxDamage);
+		Damage = damage;
 		RaycastHit hit;
 
 		Vector3 fwd = BulletSpawn.TransformDirection(Vector3.forward);
@@ -158,7 +153,8 @@ public class CannonShoot : MonoBehaviour
 		// Fires only when fully reloaded; a press during reload is ignored without being queued.
 		if (currentfirerate == nextFire)
 		{
-			GameObject Muzzle1 = PhotonNetwork.Instantiate("Muzzle", BulletSpawn.position, BulletSpawn.rotation, 0);
+			// Every client runs this shot, so each makes its own effects and removes them.
+			GameObject Muzzle1 = Instantiate(Resources.Load("Muzzle"), BulletSpawn.position, BulletSpawn.rotation) as GameObject;
 
 			if (ShootRaycast)
 			{
@@ -170,7 +166,7 @@ public class CannonShoot : MonoBehaviour
 				{
 					if (hit.transform)
 					{
-						explosion = (GameObject)PhotonNetwork.Instantiate(Explosion.name, hit.point, hit.transform.rotation, 0);
+						explosion = (GameObject)Instantiate(Explosion.gameObject, hit.point, hit.transform.rotation);
 
 						// Tank colliders keep their health script on a sibling, so it is found
 						// through the parent.
@@ -179,9 +175,6 @@ public class CannonShoot : MonoBehaviour
 							TankHealth hit1 = hit.transform.parent.GetComponentInChildren<TankHealth>();
 							hit1.CurrentArmor -= Damage;
 							DamageDone += Damage;
-							// Sends the new damage total right away so scoreboards update on every
-							// hit.
-							ChangePlayerProperties();
 
 							// Armor is clamped at zero, and the kill is counted only on the
 							// shooter's own client.
@@ -192,6 +185,13 @@ public class CannonShoot : MonoBehaviour
 								{
 									Kills++;
 								}
+							}
+							// The shooter's own client sends the new damage and kill totals right
+							// away, so scoreboards update on every hit; the others keep their own
+							// player's properties.
+							if (GetComponent<PhotonView>().isMine)
+							{
+								ChangePlayerProperties();
 							}
 
 							if (!GameAudio.Instance.Mute)
@@ -242,9 +242,8 @@ public class CannonShoot : MonoBehaviour
 				Bullet.GetComponent<Projectile>().Set(Damage, this);
 			}
 
-			// Recoil pushes opposite the turret's facing as a velocity change, so the tank's mass
-			// has no effect.
-			Tank.AddForce(-Turrent.transform.forward * RecoilForce, ForceMode.VelocityChange);
+			// Recoil pushes opposite the turret's facing as an impulse, so a heavier tank moves less.
+			Tank.AddForce(-Turrent.transform.forward * RecoilForce, ForceMode.Impulse);
 			Destroy(Muzzle1, .5f);
 
 			// Resets the reload, so the bars drop to empty and fill again.
@@ -255,15 +254,18 @@ public class CannonShoot : MonoBehaviour
 
 	public void Shoot()
 	{
-		// Online, the buffered RPC reaches every player, including any who join later; offline the
-		// shot runs directly.
+		// Integer Random.Range leaves out the upper bound, so damage runs from LeastDamage to
+		// MaxDamage - 1.
+		int damage = UnityEngine.Random.Range(LeastDamage,MaxDamage);
+		// Online, the RPC reaches every player in the room now, not those who join later (the
+		// true is for encryption); offline the shot runs directly.
 		if (PhotonNetwork.connected)
 		{
-			PhotonNetwork.RPC(transform.GetComponent<PhotonView>(), "Shoot1", PhotonTargets.All, true);
+			PhotonNetwork.RPC(transform.GetComponent<PhotonView>(), "Shoot1", PhotonTargets.All, true, damage);
 		}
 		else
 		{
-			Shoot1();
+			Shoot1(damage);
 		}
 	}
 

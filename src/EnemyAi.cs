@@ -83,7 +83,7 @@ public class EnemyAi : MonoBehaviour {
 			EnemyTurrent.localEulerAngles = new Vector3(0, EnemyTurrent.localEulerAngles.y, 0);
 						
 			float LockBarrelX = EnemyBarrel.localEulerAngles.x;
-			EnemyBarrel.localEulerAngles = new Vector3(LockBarrelX, EnemyTurrent.localRotation.y, 0);
+			EnemyBarrel.localEulerAngles = new Vector3(LockBarrelX, EnemyTurrent.localEulerAngles.y, 0);
 			EnemyBarrel.rotation = Quaternion.LerpUnclamped(EnemyBarrel.rotation, BarrelRotation, TurrentDaming * Time.deltaTime);
 
 			

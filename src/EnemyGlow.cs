@@ -25,12 +25,15 @@ public class EnemyGlow : MonoBehaviour {
 		
 		if(hit.transform != null &&  hit.transform.gameObject.layer == LayerMask.NameToLayer("TankCollider")){
 			
-			// The parent is kept so that Reset can find the HighlighterController again later.
+			// Aim moving straight to another tank clears the last one first. The parent is kept so
+			// that Reset can find the HighlighterController again later.
+			if(LastlyHitted != hit.transform.parent) Reset();
 			LastlyHitted = hit.transform.parent;
 			hit.transform.GetComponentInParent<HighlighterController>().Red();
 			
 		}else if(hit.transform != null && hit.transform.gameObject.layer == LayerMask.NameToLayer("Enemy")){
 			
+			if(LastlyHitted != hit.transform.parent) Reset();
 			LastlyHitted = hit.transform.parent;
 			hit.transform.GetComponentInParent<HighlighterController>().Red();	
 		}else{

@@ -77,6 +77,10 @@ public class EnemyHealth : MonoBehaviour {
 	}
 	
 	public void TakeDamage(int Damage){
+		// An enemy already at zero is not scored again.
+		if(Armour <= 0){
+			return;
+		}
 		Armour -= Damage;
 		if(Armour <= 0){
 			Armour = 0;

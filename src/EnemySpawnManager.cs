@@ -108,7 +108,9 @@ public class EnemySpawnManager : MonoBehaviour {
 
     public void Spawn()
     {
-        if (NumberOfTanksSpawned <= enemyspawnLimit)
+        // The repeating call comes here too, so no enemy spawns before the player is in or once
+        // the player's armour is gone.
+        if (NumberOfTanksSpawned <= enemyspawnLimit && playerHealth > 0)
         {
             int randomSpawnPointsNum = Random.Range(0, SpawnPoints.Length);
             // Enemies supplies only the name. The prefab must sit in a Resources folder under
@@ -116,6 +118,8 @@ public class EnemySpawnManager : MonoBehaviour {
             GameObject Enemy = PhotonNetwork.Instantiate("EnemyTankNew/" + Enemies[EnemySelect].name, SpawnPoints[randomSpawnPointsNum].position, Quaternion.identity, 0);
 
             SpawnedEnemy.Add(Enemy);
+            // Counted at once, so another call in the same frame sees this enemy.
+            NumberOfTanksSpawned = SpawnedEnemy.Count;
 
             var FloatingBar = FloatingBarManager.Instance.CreateFloatingBar();
 

@@ -96,13 +96,14 @@ public class Gun : MonoBehaviour {
 		if (!IsReloading && RemainingBullets > 0 && currentFire == NextFire) {
 			var fwd = Bulletspawn.TransformDirection (Vector3.forward) * Range;
 			RaycastHit hit;
-			// The result is ignored: on a miss, hit keeps its default, so hit.point is the origin
-			// and hit.transform is null.
+			// On a miss, hit keeps its default: hit.transform is null and no blast is made.
 			Physics.Raycast (Bulletspawn.position, fwd, out hit, Range);
 			currentFire = 0f;
 			RemainingBullets--;
 			GameObject m = Instantiate (Muzzle, MuzzlePoint.position, MuzzlePoint.rotation) as GameObject;
-			GameObject h = Instantiate (HitBlast, hit.point, Quaternion.identity) as GameObject;
+			if (hit.transform != null) {
+				GameObject h = Instantiate (HitBlast, hit.point, Quaternion.identity) as GameObject;
+			}
 			if (hit.transform != null && hit.transform.parent != null && hit.transform.parent.tag == "Player") {
 				TankHealth Target = hit.transform.parent.GetComponentInChildren<TankHealth> ();
 				Target.CurrentArmor -= Damage;
@@ -114,6 +115,10 @@ public class Gun : MonoBehaviour {
 				// rather than on every client.
 				if(Target.CurrentArmor == 0 && GetComponent<PhotonView>().isMine){
 					transform.GetComponent<CannonShoot>().Kills +=1;
+				}
+				// The owner sends the new damage and kill totals, as a cannon hit does.
+				if (GetComponent<PhotonView>().isMine) {
+					transform.GetComponent<CannonShoot>().ChangePlayerProperties();
 				}
 			}
 			if (hit.transform != null && hit.transform.parent != null && hit.transform.parent.tag == "Enemy") {

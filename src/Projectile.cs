@@ -30,10 +30,13 @@ public class Projectile : MonoBehaviour {
 			TankHealth health = hit.parent.GetComponentInChildren<TankHealth> ();
 			health.CurrentArmor -= Damage;
 			Shooter.DamageDone += Damage;
-			Shooter.ChangePlayerProperties ();
 			if (health.CurrentArmor <= 0) {
 				health.CurrentArmor = 0;
 				Shooter.Kills++;
+			}
+			// As with the raycast shot, only the shooter's own client sends the totals.
+			if (Shooter.GetComponent<PhotonView> ().isMine) {
+				Shooter.ChangePlayerProperties ();
 			}
 		}
 

@@ -13,6 +13,9 @@ public class crosshair : MonoBehaviour {
 	public float Damp;
 	public float MaxSize = 2;
 	public float MinSize = 1f;
+	// The speed sampled every two seconds, and the time since that sample.
+	float currentspeed;
+	float timer;
 	private void Start () {
 		CrosshairMoving = GameObject.FindGameObjectWithTag ("CrosshairMoving");
 		CrossHairStationary = GameObject.FindGameObjectWithTag ("CrosshairStationary");
@@ -33,15 +36,13 @@ public class crosshair : MonoBehaviour {
 		if (hit.transform) {
 			CrosshairMoving.GetComponent<Image> ().rectTransform.position = MainCamera.WorldToScreenPoint (hit.point);
 		} else {
-			CrosshairMoving.GetComponent<Image> ().rectTransform.position = MainCamera.WorldToScreenPoint (forwardtransformfwd);
+			CrosshairMoving.GetComponent<Image> ().rectTransform.position = MainCamera.WorldToScreenPoint (bulletspawn.transform.position + forwardtransformfwd);
 		}
 
 
 		var rb = transform.GetComponent<Rigidbody> ();
-		float currentspeed = 0f;
 		float speed = 0f;
 		speed = rb.velocity.magnitude;
-		var timer = 0.0f;
 		var valueSample = 2;
 		timer += Time.smoothDeltaTime;
 		if (timer >= valueSample)

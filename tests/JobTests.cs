@@ -136,7 +136,11 @@ public class JobTests : GameTest
 		Assert.True(Find<DamageObject>("BarrelBody").Health < 30);
 		Assert.True(Find<Image>("CannonReload").fillAmount < 0.1f);
 		Assert.True(Tank.transform.position.z < 0);
-		Run("wait 3", "click Shoot", "wait 3", "click Shoot");
+		// Recoil is an impulse on the 1000 kg tank, and reloading takes the whole three seconds.
+		Assert.InRange(Tank.GetComponent<Rigidbody>().velocity.magnitude, 1, 2);
+		Run("wait 2");
+		Assert.InRange(Find<Image>("CannonReload").fillAmount, 0.6f, 0.75f);
+		Run("wait 1", "click Shoot", "wait 3", "click Shoot");
 		Assert.True(enemy.Armour < enemy.MaxArmour);
 		Assert.Single(Engine.Objects(), g => g.name == "Pop(Clone)");
 	}
@@ -172,6 +176,14 @@ public class JobTests : GameTest
 		var rival = Find("Abrams(Clone)");
 		Assert.False(rival.GetComponent<PhotonView>().isMine);
 		Assert.Same(Tank.GetComponentInChildren<Camera>(), Camera.main);
+		// The rival's shot, as it runs here, leaves this player's published totals alone.
+		Find<DamageObject>("BarrelBody").Health = 0;
+		Run("wait 0.1");
+		rival.GetComponent<CannonShoot>().Shoot1(30);
+		Assert.Equal(70, Tank.GetComponent<TankHealth>().CurrentArmor);
+		Assert.Equal(0, PhotonNetwork.player.customProperties["DMG"]);
+		Run("click GunShoot");
+		Assert.Equal(5, PhotonNetwork.player.customProperties["DMG"]);
 		for (int i = 0; i < 20 && rival; i++) Run("click Shoot", "wait 3");
 		Assert.False(rival);
 		var cannon = Tank.GetComponent<CannonShoot>();
@@ -185,6 +197,7 @@ public class JobTests : GameTest
 		var rows = Find("ScoreGrid").GetComponentsInChildren<PlayerNameAndScore>();
 		Assert.Equal(2, rows.Length);
 		Assert.Equal(cannon.DamageDone.ToString(), rows[0].Damage.text);
+		Assert.Equal("1", rows[0].Kills.text);
 		Assert.Equal("bob", rows[1].PlayerName.text);
 		Assert.Equal("Abrams", rows[1].Vehicle.text);
 		Assert.Equal(100, GameData.Coins);

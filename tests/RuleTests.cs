@@ -36,10 +36,20 @@ public class RuleTests : GameTest
 		Campaign();
 		Tank.GetComponent<CannonShoot>().Kills = 7;
 		Find<EnemyHealth>("Body").Armour = 0;
-		Run("wait 0.2");
-		Assert.NotNull(Find("EnemyTank3(Clone)"));
+		for (int i = 0; i < 30 && !Find("EnemyTank3(Clone)"); i++) Engine.Step();
 		Assert.Null(Find("EnemyTank1(Clone)"));
-		Assert.Equal(2, Object.FindObjectOfType<EnemySpawnManager>().EnemySelect);
+		var spawner = Object.FindObjectOfType<EnemySpawnManager>();
+		Assert.Equal(2, spawner.EnemySelect);
+		// The repeating call in the frame of the spawn adds none, nor does it once the player is gone.
+		spawner.SelectEnemy();
+		Assert.Single(Engine.Objects(), g => g.name == "EnemyTank3(Clone)");
+		Run("wait 0.1");
+		Find<EnemyHealth>("Body").Armour = 0;
+		Engine.Step();
+		Engine.Step();
+		Tank.GetComponent<TankHealth>().CurrentArmor = 0;
+		Run("wait 4");
+		Assert.DoesNotContain(Engine.Objects(), g => g.name.StartsWith("EnemyTank"));
 	}
 
 	[Fact]
@@ -184,6 +194,12 @@ public class RuleTests : GameTest
 		Assert.Equal(10, gun.RemainingBullets);
 		Assert.True(gun.GunButton.activated);
 		Assert.Null(Find("BarrelBody"));
+		// A shot that hits nothing makes no blast.
+		int blasts = Engine.Objects().Count(g => g.name == "HitBlast(Clone)");
+		Tank.transform.rotation = Quaternion.Euler(0, 90, 0);
+		Run("click GunShoot");
+		Assert.Equal(9, gun.RemainingBullets);
+		Assert.Equal(blasts, Engine.Objects().Count(g => g.name == "HitBlast(Clone)"));
 	}
 
 	[Fact]
@@ -223,5 +239,28 @@ public class RuleTests : GameTest
 		Assert.True(Find<Image>("CrosshairIn").transform.localScale.x < 1);
 		Run("click Shoot", "wait 3", "click Shoot", "wait 3", "click Shoot", "wait 1");
 		Assert.False(Find<Rigidbody>("Tree").isKinematic);
+
+		// A nearer enemy turned aside: its barrel follows the turret, and the aim moving straight
+		// to it clears the first one's highlight.
+		var second = (GameObject)Object.Instantiate(Resources.Load("EnemyTankNew/EnemyTank2"), new Vector3(0, 0, 12), Quaternion.Euler(0, 90, 0));
+		Run("wait 2");
+		Assert.InRange(second.transform.Find("Body").Find("EnemyBarrel").eulerAngles.y, 170, 190);
+		Assert.True(second.GetComponent<HighlighterController>().Highlighted);
+		Assert.False(Find<HighlighterController>("EnemyTank1(Clone)").Highlighted);
+
+		// The level's barrel sight: a ray that meets nothing puts the crosshair 50 m along it, and
+		// the crosshair shrinks once the speed falls below the last sample.
+		Tank.GetComponent<CrossHair>().enabled = false;
+		var sight = Find<crosshair>("BarrelSight");
+		sight.transform.rotation = Quaternion.Euler(0, 90, 0);
+		var body = sight.GetComponent<Rigidbody>();
+		body.velocity = new Vector3(5, 0, 0);
+		Run("wait 2.5");
+		var moving = Find<Image>("CrosshairMoving").rectTransform;
+		Assert.True(Vector3.Distance(sight.MainCamera.WorldToScreenPoint(sight.transform.position + sight.transform.forward * 50), moving.position) < 1);
+		float size = moving.localScale.x;
+		body.velocity = Vector3.zero;
+		Run("wait 2.5");
+		Assert.True(moving.localScale.x < size);
 	}
 }
