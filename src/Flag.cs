@@ -31,6 +31,8 @@ public class Flag : MonoBehaviour
 
     public void OnTriggerEnter(Collider other)
     {
+        // Only a player's tank takes the flag; shells, enemies and other colliders are passed over.
+        if (other.gameObject.GetComponentInParent<PlayerFlag>() == null) return;
         print(other.transform.parent.tag + "Triggered In");
         
         // The button is shown only while the flag is free, but it is always hidden on exit.
@@ -43,13 +45,14 @@ public class Flag : MonoBehaviour
 
     public void OnTriggerExit(Collider other)
     {
+        if (other.gameObject.GetComponentInParent<PlayerFlag>() == null) return;
         print(other.transform.parent.tag + " Triggered Out");
         other.gameObject.GetComponentInParent<PlayerFlag>().CaptureButton.gameObject.SetActive(false);
     }
 
     public virtual void ReturnFlag()
     {
-        FlagObject.localPosition = FlagPosition.localPosition;
+        FlagObject.position = FlagPosition.position;
         FlagObject.SetParent(FlagPosition);
         FlagObject.gameObject.SetActive(true);
         FlagHolder = null;

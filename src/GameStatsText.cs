@@ -33,8 +33,8 @@ public class GameStatsText : MonoBehaviour {
         StartCoroutine("Show", message); 
     }
     /// <summary>
-    /// Appends the line, then after TimeToWait removes every occurrence of the message, including
-    /// identical lines shown by other calls.
+    /// Appends the line, then after TimeToWait removes one whole line that is the message, with its
+    /// newline.
     /// </summary>
     IEnumerator Show(string message)
     {
@@ -43,7 +43,8 @@ public class GameStatsText : MonoBehaviour {
         StatsText.text += Stats;
 
         yield return new WaitForSeconds(TimeToWait);
-        StatsText.text = StatsText.text.Replace(message, string.Empty);
+        int line = ("\n" + StatsText.text).IndexOf("\n" + message + "\n");
+        if (line >= 0) StatsText.text = StatsText.text.Remove(line, message.Length + 1);
         print("removed");
     }
 }

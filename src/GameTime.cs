@@ -202,8 +202,8 @@ public class GameTime : Photon.MonoBehaviour {
     public void CountDownWinTime()
     {
         PhotonView photonView = transform.GetComponent<PhotonView>();
-        // Example: WinTime 30 counts to -1 over about 31 seconds, then the game over RPC is sent
-        // to all.
+        // Example: WinTime 30 counts to -1 over about 31 seconds on every client, then the master
+        // alone sends the game over RPC to all.
         Instance.WinTime--;
 
         if (Instance.WinTime < 0)
@@ -211,7 +211,10 @@ public class GameTime : Photon.MonoBehaviour {
             Instance.WinTime = 0;
             CancelInvoke("CountDownWinTime");
 
-            photonView.RPC("CallGameOver", PhotonTargets.AllBufferedViaServer);
+            if (PhotonNetwork.isMasterClient)
+            {
+                photonView.RPC("CallGameOver", PhotonTargets.AllBufferedViaServer);
+            }
         }
     }
 
@@ -224,7 +227,7 @@ public class GameTime : Photon.MonoBehaviour {
     [PunRPC]
     public void ResetCDT()
     {
-        CancelInvoke("StartWinTimeCountDown");
+        CancelInvoke("CountDownWinTime");
 
         // Resets the win countdown to 30 seconds.
         WinTime = 30;
@@ -234,14 +237,11 @@ public class GameTime : Photon.MonoBehaviour {
     {
         // Only the master's view writes timers; other clients read them, and the read order must
         // match the write order.
-        if(photonView.owner.isMasterClient)
+        if(photonView.owner.isMasterClient && Stream.isWriting)
         {
-            if(Stream.isWriting)
-            {
-                Stream.SendNext(PlayTime);
-                Stream.SendNext(countdowntime);
-                Stream.SendNext(WinTime);
-            }
+            Stream.SendNext(PlayTime);
+            Stream.SendNext(countdowntime);
+            Stream.SendNext(WinTime);
         }
         else if(Stream.isReading)
         {

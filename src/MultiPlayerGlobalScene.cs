@@ -28,8 +28,9 @@ public class MultiPlayerGlobalScene : MonoBehaviour {
     }
 	// Update is called once per frame
 	void Update () {
-		// IsGameOverCalled makes sure GameOver runs once when the timer reaches zero.
-		if (GameTime.Instance.PlayTime <= 0 && !IsGameOverCalled) {
+		// IsGameOverCalled makes sure GameOver runs once when the timer reaches zero, and not at all
+		// once the game is over some other way (the flag, or leaving).
+		if (GameTime.Instance.PlayTime <= 0 && !IsGameOverCalled && !IsGameOver) {
 			GameOver ();
 			IsGameOverCalled = true;
 		}
@@ -37,9 +38,8 @@ public class MultiPlayerGlobalScene : MonoBehaviour {
 	public void GetAndSetRoomList() {
 			if (GameModes.Multiplayer) 
 			{
-				// Clearing the list that is returned leaves existing rows in place, so rows are
-				// added again on each call.
-				Container.GetChildList().Clear();
+				// Rows from an earlier call are removed, so each player is listed once.
+				foreach (Transform row in Container.GetChildList()) Destroy(row.gameObject);
 				foreach (var p in PhotonNetwork.playerList)
 				{
 					GameObject g = NGUITools.AddChild(Container.gameObject,PlayerNameAndScoreHolder);

@@ -173,6 +173,13 @@ public class JobTests : GameTest
 		Multiplayer();
 		Assert.True(GameTime.GameStarted);
 		Assert.Same(Tank, NetworkPlayerObject.Instance.Player);
+		// The master's timers, as a receiving client reads them.
+		var stream = new PhotonStream(false);
+		stream.SendNext(200);
+		stream.SendNext(0f);
+		stream.SendNext(30);
+		GameTime.Instance.OnPhotonSerializeView(stream, new PhotonMessageInfo());
+		Assert.Equal(200, GameTime.Instance.PlayTime);
 		var rival = Find("Abrams(Clone)");
 		Assert.False(rival.GetComponent<PhotonView>().isMine);
 		Assert.Same(Tank.GetComponentInChildren<Camera>(), Camera.main);
@@ -210,13 +217,24 @@ public class JobTests : GameTest
 		Assert.DoesNotContain("Exception", Log.ToString());
 		Run("click Shoot", "wait 3", "click Shoot", "wait 3", "click Shoot", "wait 1");
 		Assert.True(Find("CaptureButton").activeSelf);
+		Tank.GetComponent<CannonShoot>().Kills = 1;
 		Run("click CaptureButton");
 		Assert.True(Flag.IsFlagCaptured);
 		Assert.Same(Tank, Flag.FlagHolder);
+		// A reset stops the win countdown, and a new start counts from 30 once.
+		Run("wait 5");
+		GameTime.Instance.ResetCountDown();
+		Run("wait 2");
+		Assert.Equal(30, GameTime.Instance.WinTime);
+		GameTime.Instance.CallWinTimeCountDown();
 		Run("wait 29");
 		Assert.False(MultiPlayerGlobalScene.IsGameOver);
 		Run("wait 3");
 		Assert.True(MultiPlayerGlobalScene.IsGameOver);
+		Run("wait 1");
+		Assert.Equal(100, GameData.Coins);
+		Flag.Instance.ReturnFlag();
+		Assert.Equal(Flag.Instance.FlagPosition.position, Flag.Instance.FlagObject.position);
 	}
 
 	[Fact]
@@ -251,7 +269,7 @@ public class JobTests : GameTest
 		Run("key KeypadEnter");
 		Assert.Equal("Enemy tank spotted\n", Find<Text>("StatsText").text);
 		Run("wait 3");
-		Assert.Equal("\n", Find<Text>("StatsText").text);
+		Assert.Equal("", Find<Text>("StatsText").text);
 		Run("touch 100 100", "touch 160 140", "touch 200 200", "wait 0.1");
 		Assert.Equal(new Vector2(100, 100), Find<MovePad>("MovePad").InputAxis);
 		Run("touch", "wait 0.1");
