@@ -31,7 +31,8 @@ public class DataDownloader : MonoBehaviour
 
         Progressbar.maxValue = 100;
         Progressbar.minValue = 0;
-        if (File.Exists(Application.dataPath + "/" + DataLocation) == true)
+        // The file lives in the writable data folder: on a phone the package folder is read-only.
+        if (File.Exists(Application.persistentDataPath + "/" + DataLocation) == true)
         {
             StartCoroutine("LoadData");
         }
@@ -66,10 +67,14 @@ public class DataDownloader : MonoBehaviour
         Saver.LoadSettings();
         Saver.LoadUsername();
         info = "Loading Data";
-        // Version 0 is passed as the cache version for the downloaded file.
-        WWW www = WWW.LoadFromCacheOrDownload(Application.dataPath + "/" + DataLocation, 0);
+        // Version 0 is passed as the cache version for the downloaded file, which WWW takes as a
+        // file URL.
+        WWW www = WWW.LoadFromCacheOrDownload("file://" + Application.persistentDataPath + "/" + DataLocation, 0);
         yield return www;
-        if (www.isDone == true)
+        // A file that fails to load shows its error instead of going on without the data.
+        if (www.error != null)
+            info = www.error;
+        else if (www.isDone == true)
             StartCoroutine("LoadLevel");
     }
     IEnumerator LoadLevel()
@@ -83,7 +88,7 @@ public class DataDownloader : MonoBehaviour
         Client = new WebClient();
         Client.DownloadFileCompleted += new AsyncCompletedEventHandler(OnCompleted);
         Client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnProgressChanged);
-        Client.DownloadFileAsync(new Uri(DataLink), Application.dataPath + "/" + DataLocation);
+        Client.DownloadFileAsync(new Uri(DataLink), Application.persistentDataPath + "/" + DataLocation);
     }
 
     public void OnCompleted(object sender, AsyncCompletedEventArgs e)
@@ -93,6 +98,7 @@ public class DataDownloader : MonoBehaviour
         if (e.Error == null)
         {
             DownloadCompleted = true;
+            Client.Dispose();
         }
         else
         {

@@ -16,6 +16,8 @@ public class Manager : MonoBehaviour {
 
         LoadingScreen = (LoadingScreen)FindObjectOfType(typeof(LoadingScreen));
 		MusicManager = (MusicManager)FindObjectOfType (typeof(MusicManager));
+		AdManager = (AdvertisementHandler)FindObjectOfType (typeof(AdvertisementHandler));
+		PurchaseManager = (Purchaser)FindObjectOfType (typeof(Purchaser));
 
 		// Only creates a manager if the scene lacks one, so it is not duplicated when the scene is
 		// visited again.

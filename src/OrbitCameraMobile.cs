@@ -131,7 +131,9 @@ public class OrbitCameraMobile : MonoBehaviour {
         // position.
         if (IsShaking == false) {
             if (ZoomedIn == false) {
-                Vector3 Pos = new Vector3(0.0f, Height, -Distance);
+                // A wall between the target and the camera keeps the camera on the near side of it:
+                // ZoomedOutDistance - OCCDist is how far away the wall stands.
+                Vector3 Pos = new Vector3(0.0f, Height, -Mathf.Min(Distance, ZoomedOutDistance - OCCDist));
                 Quaternion Rot = Quaternion.Euler(CurrentX, CurrentY, 0);
 
                 transform.position = Target.position + Rot * Pos;
@@ -186,6 +188,11 @@ public class OrbitCameraMobile : MonoBehaviour {
         IsShaking = true;
         ShakeDuration = 0.1f;
         ShakeAmount = 0.1f;
+    }
+
+    // The pivot is this camera's own helper, so it goes with the camera.
+    void OnDestroy() {
+        Destroy(PivotTar);
     }
     #endregion
 

@@ -11,6 +11,8 @@ public class JobTests : GameTest
 	public void J1_DownloadsThenLoadsSavesAndGoesStraightOnLater()
 	{
 		PlayerPrefs.SetInt("Coins", 500);
+		// As on a phone, the installed package's folder can't be written.
+		Application.dataPath = Path.Combine(Dir, "package");
 		Load("Downloader");
 		Until(() => Scene == "Startup");
 		Assert.Equal("Startup", Scene);

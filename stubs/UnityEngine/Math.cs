@@ -148,6 +148,7 @@ namespace UnityEngine
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float Asin(float f) => (float)Math.Asin(f);
 		public static float Abs(float f) => Math.Abs(f);
+		public static float Min(float a, float b) => a < b ? a : b;
 	}
 
 	public struct Color

@@ -194,8 +194,13 @@ namespace UnityEngine
 		public string error => isDone ? task.Result.error : null;
 		public byte[] bytes => isDone ? task.Result.bytes : new byte[0];
 
-		public static WWW LoadFromCacheOrDownload(string url, int version) =>
-			File.Exists(url) ? new WWW(("", null, File.ReadAllBytes(url))) : new WWW(("", "File not found: " + url, new byte[0]));
+		/// <summary>A local file by its file:// URL; a bare path is no URL and fails, as in Unity.</summary>
+		public static WWW LoadFromCacheOrDownload(string url, int version)
+		{
+			string path = url.StartsWith("file://") ? url.Substring("file://".Length) : null;
+			return path != null && File.Exists(path) ? new WWW(("", null, File.ReadAllBytes(path)))
+				: new WWW(("", (path == null ? "Unsupported URL: " : "File not found: ") + url, new byte[0]));
+		}
 	}
 
 	public class AudioClip : Object
