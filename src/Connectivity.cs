@@ -8,9 +8,9 @@ public class Connectivity
     /// </summary>
     public static bool Check()
     {
-        var client = new WebClient();
         try
         {
+            using (var client = new WebClient())
             using (var stream = client.OpenRead("http://www.google.com"))
             {
                 return true;

@@ -15,8 +15,11 @@ public class LoadingScreen : MonoBehaviour {
 
 	void Start () {
 		GameLoadingScreen.SetActive (false);
-		// Stays subscribed after this object is destroyed unless it is removed.
 		SceneManager.sceneLoaded += OnLevelFinishedLoading;
+	}
+
+	void OnDestroy () {
+		SceneManager.sceneLoaded -= OnLevelFinishedLoading;
 	}
 
 	void Update () {

@@ -19,13 +19,12 @@ public class LockingRotation : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		// Each frame, zeroes the chosen axis; X and Y write local angles from world angles, while
-		// Z writes world angles.
+		// Each frame, zeroes the chosen axis of the world angles.
 		if (AxisToLock == LockAxis.Xaxis) {
-			transform.localEulerAngles = new Vector3 (0f, transform.eulerAngles.y, transform.eulerAngles.z);
+			transform.eulerAngles = new Vector3 (0f, transform.eulerAngles.y, transform.eulerAngles.z);
 		}
 		if (AxisToLock == LockAxis.Yaxis) {
-			transform.localEulerAngles = new Vector3 (transform.eulerAngles.x, 0, transform.eulerAngles.z);
+			transform.eulerAngles = new Vector3 (transform.eulerAngles.x, 0, transform.eulerAngles.z);
 		}
 		if (AxisToLock == LockAxis.Zaxis) {
 			transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, 0);

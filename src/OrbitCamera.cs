@@ -52,7 +52,7 @@ public class OrbitCamera : MonoBehaviour {
             }
 
             if(InvertAxis) {
-                x -= Input.GetAxis("Mouse X") * Sensitivity * distance * 0.02f;
+                x -= Input.GetAxis("Mouse X") * Sensitivity * 0.02f;
                 y += Input.GetAxis("Mouse Y") * Sensitivity * 0.02f;
             }
 
