@@ -16,11 +16,11 @@ public class CrossHair : MonoBehaviour {
 	public float BloomDamp =1f;
 	public bool Bloom=true;
 	private Vector3 Size = Vector3.one;
-	private bool Isroatating;
+	private bool IsRotating;
 	private void Start () {
 		CrosshairStationary = GameObject.FindGameObjectWithTag ("CrosshairStationary");
 		CrosshairMoving = GameObject.FindGameObjectWithTag ("CrosshairMoving");
-		// A 1-second check starts every half second, so checks overlap and Isroatating trails the
+		// A 1-second check starts every half second, so checks overlap and IsRotating trails the
 		// camera by about a second.
 		InvokeRepeating ("FixedCall", 1f, 0.5f);
 		// TankControls.Controls must already be set when this Start runs.
@@ -86,7 +86,7 @@ public class CrossHair : MonoBehaviour {
 			var BloomMin = new Vector3 (minBloom, minBloom, 1);
 			var Rigidbody = transform.GetComponent<Rigidbody> ();
 			// Widens while moving faster than 0.1 or while the camera turned in the last check.
-			if (Rigidbody.velocity.magnitude >.1f||Isroatating) {
+			if (Rigidbody.velocity.magnitude >.1f||IsRotating) {
 
 				// With BloomDamp 1 at 60 fps, about 1/60 of the gap closes per frame. Z stays 1.
 				Size = 
@@ -117,9 +117,9 @@ public class CrossHair : MonoBehaviour {
 
 		Quaternion currRot = MainCamera.transform.rotation;
 		if (currRot != LastRot) {
-			Isroatating = true;
+			IsRotating = true;
 		} else {
-			Isroatating = false;
+			IsRotating = false;
 		}
 
 	}

@@ -138,9 +138,9 @@ public class GameManager : MonoBehaviour {
 
         if (Xp != XpEarned)
         {
-            // Steps by the multiply factor each tick; Learp clamps at the target so the equality
+            // Steps by the multiply factor each tick; Lerp clamps at the target so the equality
             // branch is always reached.
-            Xp = Learp(Xp, XpEarned, PlayerLevel.MultiplyFactor);
+            Xp = Lerp(Xp, XpEarned, PlayerLevel.MultiplyFactor);
             Xpwindow.XpText.text = Xp.ToString("F0");
         }
         else if(Xp == XpEarned)
@@ -159,7 +159,7 @@ public class GameManager : MonoBehaviour {
         GameOverScreen.gameObject.SetActive(true);
         if (kls != kills)
         {
-            kls = Learp(kls, kills, 1);
+            kls = Lerp(kls, kills, 1);
             GameOverScreen.KillsText.text = kls.ToString("F0");
         }
         else if (kls == kills)
@@ -176,7 +176,7 @@ public class GameManager : MonoBehaviour {
     {
         if (coins != CoinsEarned)
         {
-            coins = Learp(coins, CoinsEarned, PlayerLevel.MultiplyFactor);
+            coins = Lerp(coins, CoinsEarned, PlayerLevel.MultiplyFactor);
             GameOverScreen.CoinsEarnedText.text = coins.ToString("F0");
             print("Calculating Coins");
         }
@@ -257,10 +257,10 @@ public class GameManager : MonoBehaviour {
     #endregion
 
     /// <summary>
-    /// Adds t to a and clamps to b. Example: Learp(95, 100, 10) returns 100. A non-positive t never
+    /// Adds t to a and clamps to b. Example: Lerp(95, 100, 10) returns 100. A non-positive t never
     /// reaches b when a &lt; b.
     /// </summary>
-    public static int Learp(int a, int b, int t)
+    public static int Lerp(int a, int b, int t)
     {
         a = a + t;
 

@@ -3,7 +3,7 @@ using System.Collections;
 
 public class GameStatsText : MonoBehaviour {
 
-    public static GameStatsText Insatnce;
+    public static GameStatsText Instance;
     public UnityEngine.UI.Text StatsText;
     public string Stats;
     public float TimeToWait;
@@ -11,7 +11,7 @@ public class GameStatsText : MonoBehaviour {
 
     void Awake()
     {
-        Insatnce = this;
+        Instance = this;
     }
 
 	// Use this for initialization

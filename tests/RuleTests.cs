@@ -9,8 +9,8 @@ public class RuleTests : GameTest
 	[Fact]
 	public void Rewards_StepClampedAndCashOnlyAboveThirtyKills()
 	{
-		Assert.Equal(100, GameManager.Learp(95, 100, 10));
-		Assert.Equal(0, GameManager.Learp(0, 10, 0));
+		Assert.Equal(100, GameManager.Lerp(95, 100, 10));
+		Assert.Equal(0, GameManager.Lerp(0, 10, 0));
 		Campaign();
 		var manager = GameManager.Instance;
 		manager.kills = 30;
