@@ -154,7 +154,7 @@ public class CannonShoot : MonoBehaviour
 		if (currentfirerate == nextFire)
 		{
 			// Every client runs this shot, so each makes its own effects and removes them.
-			GameObject Muzzle1 = Instantiate(Resources.Load("Muzzle"), BulletSpawn.position, BulletSpawn.rotation) as GameObject;
+			GameObject MuzzleFlash = Instantiate(Resources.Load("Muzzle"), BulletSpawn.position, BulletSpawn.rotation) as GameObject;
 
 			if (ShootRaycast)
 			{
@@ -172,15 +172,15 @@ public class CannonShoot : MonoBehaviour
 						// through the parent.
 						if (hit.transform != null && hit.transform.parent != null && hit.transform.gameObject.layer == LayerMask.NameToLayer("TankCollider"))
 						{
-							TankHealth hit1 = hit.transform.parent.GetComponentInChildren<TankHealth>();
-							hit1.CurrentArmor -= Damage;
+							TankHealth tankHealth = hit.transform.parent.GetComponentInChildren<TankHealth>();
+							tankHealth.CurrentArmor -= Damage;
 							DamageDone += Damage;
 
 							// Armor is clamped at zero, and the kill is counted only on the
 							// shooter's own client.
-							if (hit1.CurrentArmor <= 0)
+							if (tankHealth.CurrentArmor <= 0)
 							{
-								hit1.CurrentArmor = 0;
+								tankHealth.CurrentArmor = 0;
 								if (GetComponent<PhotonView>().isMine)
 								{
 									Kills++;
@@ -196,12 +196,12 @@ public class CannonShoot : MonoBehaviour
 
 							if (!GameAudio.Instance.Mute)
 							{
-								GameObject soundSource1 = new GameObject("MetalSoundEffect");
-								soundSource1.transform.position = hit.transform.position;
-								soundSource1.AddComponent<AudioSource>();
-								soundSource1.GetComponent<AudioSource>().PlayOneShot(MetalImpactSound);
+								GameObject soundSource = new GameObject("MetalSoundEffect");
+								soundSource.transform.position = hit.transform.position;
+								soundSource.AddComponent<AudioSource>();
+								soundSource.GetComponent<AudioSource>().PlayOneShot(MetalImpactSound);
 								// The source is removed once the impact clip has played.
-								Destroy(soundSource1, MetalImpactSound.length);
+								Destroy(soundSource, MetalImpactSound.length);
 							}
 
 							PopManager.Instance.Pop(hit.transform, 1.0f, 1f, Damage.ToString(), Color.red);
@@ -210,14 +210,14 @@ public class CannonShoot : MonoBehaviour
 						// Enemy kills are counted on every client, not only on the owner's.
 						if (hit.transform.gameObject.layer == LayerMask.NameToLayer("Enemy"))
 						{
-							EnemyHealth enemyhealth1 = hit.transform.parent.GetComponentInChildren<EnemyHealth>();
-							enemyhealth1.Armour -= Damage;
+							EnemyHealth enemyHealth = hit.transform.parent.GetComponentInChildren<EnemyHealth>();
+							enemyHealth.Armour -= Damage;
 							DamageDone += Damage;
 							PopManager.Instance.Pop(hit.transform, 1.0f, 1f, Damage.ToString(), Color.red);
 
-							if (enemyhealth1.Armour <= 0)
+							if (enemyHealth.Armour <= 0)
 							{
-								enemyhealth1.Armour = 0;
+								enemyHealth.Armour = 0;
 								Kills++;
 							}
 						}
@@ -244,7 +244,7 @@ public class CannonShoot : MonoBehaviour
 
 			// Recoil pushes opposite the turret's facing as an impulse, so a heavier tank moves less.
 			Tank.AddForce(-Turrent.transform.forward * RecoilForce, ForceMode.Impulse);
-			Destroy(Muzzle1, .5f);
+			Destroy(MuzzleFlash, .5f);
 
 			// Resets the reload, so the bars drop to empty and fill again.
 			currentfirerate = 0;

@@ -18,14 +18,14 @@ public class CustomNetworkView : NetworkBehaviour
     {
         if (isLocalPlayer)
         {
-            foreach (GameObject MyObject1 in MyViewObjects)
+            foreach (GameObject MyObject in MyViewObjects)
             {
-                MyObject1.SetActive(true);
+                MyObject.SetActive(true);
             }
 
-            foreach (GameObject PublicObjects in PublicViewObjects)
+            foreach (GameObject PublicObject in PublicViewObjects)
             {
-                PublicObjects.SetActive(false);
+                PublicObject.SetActive(false);
             }
         }
         else
@@ -35,9 +35,9 @@ public class CustomNetworkView : NetworkBehaviour
                 MyObject.SetActive(false);
             }
 
-            foreach (GameObject PublicObject1 in PublicViewObjects)
+            foreach (GameObject PublicObject in PublicViewObjects)
             {
-                PublicObject1.SetActive(true);
+                PublicObject.SetActive(true);
             }
         }
     }
@@ -46,14 +46,14 @@ public class CustomNetworkView : NetworkBehaviour
 	{
 	    if (isLocalPlayer)
 	    {
-	        foreach (GameObject MyObject1 in MyViewObjects)
+	        foreach (GameObject MyObject in MyViewObjects)
 	        {
-	            MyObject1.SetActive(true);
+	            MyObject.SetActive(true);
 	        }
 
-	        foreach (GameObject PublicObjects in PublicViewObjects)
+	        foreach (GameObject PublicObject in PublicViewObjects)
 	        {
-	            PublicObjects.SetActive(false);
+	            PublicObject.SetActive(false);
 	        }
 
 	    }
@@ -64,9 +64,9 @@ public class CustomNetworkView : NetworkBehaviour
 			    MyObject.SetActive(false);
 		    }
 
-		    foreach (GameObject PublicObject1 in PublicViewObjects)
+		    foreach (GameObject PublicObject in PublicViewObjects)
 		    {
-			    PublicObject1.SetActive(true);
+			    PublicObject.SetActive(true);
 		    }
 	    }
 	}
@@ -79,14 +79,14 @@ public class CustomNetworkView : NetworkBehaviour
 	    
 		if (isLocalPlayer)
 		{
-			foreach (GameObject MyObject1 in MyViewObjects)
+			foreach (GameObject MyObject in MyViewObjects)
 			{
-				MyObject1.SetActive(true);
+				MyObject.SetActive(true);
 			}
 			
-			foreach (GameObject PublicObjects in PublicViewObjects)
+			foreach (GameObject PublicObject in PublicViewObjects)
 			{
-				PublicObjects.SetActive(false);
+				PublicObject.SetActive(false);
 			}
 
 		}else
@@ -96,9 +96,9 @@ public class CustomNetworkView : NetworkBehaviour
 				MyObject.SetActive(false);
 			}
 			
-			foreach (GameObject PublicObject1 in PublicViewObjects)
+			foreach (GameObject PublicObject in PublicViewObjects)
 			{
-				PublicObject1.SetActive(true);
+				PublicObject.SetActive(true);
 			}
 		}
 	}

@@ -25,11 +25,11 @@ public class CustomPhotonView : MonoBehaviour
 	    ObjectsToSwitchOff = ObjectsToSwitchOff.Where(Transform => Transform != null).ToList();
 	    ObjectsToSwitchOn = ObjectsToSwitchOn.Where(Transform => Transform != null).ToList();
 
-        PhotonView photonView1 = GetComponent<PhotonView>();
+        PhotonView photonView = GetComponent<PhotonView>();
 
 		// The owner sees the switch-on set and the switch-off set is hidden; others see the
 		// reverse, applied again every frame.
-		if (photonView1.isMine)
+		if (photonView.isMine)
 		{
 			foreach (var obj in ObjectsToSwitchOn)
 			{

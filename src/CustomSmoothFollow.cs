@@ -25,9 +25,9 @@ public class CustomSmoothFollow : MonoBehaviour
 
         // The follow point sits Height above and Distance behind the target along world z, not
         // along the target's facing.
-        Vector3 Target1  = new Vector3(Target.position.x, Target.position.y + Height, Target.position.z - Distance); 
+        Vector3 followPoint = new Vector3(Target.position.x, Target.position.y + Height, Target.position.z - Distance); 
 		 // Moves HeightDamping times deltaTime of the remaining gap each frame; a factor of 1 or
 		 // more snaps straight to the point.
-		 transform.position = Vector3.Lerp(transform.position, Target1, HeightDamping * Time.deltaTime);
+		 transform.position = Vector3.Lerp(transform.position, followPoint, HeightDamping * Time.deltaTime);
 	}
 }

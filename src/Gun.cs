@@ -100,7 +100,7 @@ public class Gun : MonoBehaviour {
 			Physics.Raycast (Bulletspawn.position, fwd, out hit, Range);
 			currentFire = 0f;
 			RemainingBullets--;
-			GameObject m = Instantiate (Muzzle, MuzzlePoint.position, MuzzlePoint.rotation) as GameObject;
+			GameObject MuzzleFlash = Instantiate (Muzzle, MuzzlePoint.position, MuzzlePoint.rotation) as GameObject;
 			if (hit.transform != null) {
 				GameObject h = Instantiate (HitBlast, hit.point, Quaternion.identity) as GameObject;
 			}
@@ -142,7 +142,7 @@ public class Gun : MonoBehaviour {
 				}
 				Destroy (Sparked, 2f);
 			}
-			Destroy (m, 1f);			
+			Destroy (MuzzleFlash, 1f);			
 			PlayShootSound ();
 		}
 	}
