@@ -72,21 +72,21 @@ public class CrossHair : MonoBehaviour {
 
 
 
-		var mainRay = MainCamera.transform.TransformDirection (Vector3.forward);
-		var mainRay2 = new Ray (MainCamera.transform.position, MainCamera.transform.forward);
-		if (Physics.Raycast (MainCamera.transform.position, mainRay, out hit, 100) && hit.transform != transform.parent) {
+		var mainForward = MainCamera.transform.TransformDirection (Vector3.forward);
+		var mainRay = new Ray (MainCamera.transform.position, MainCamera.transform.forward);
+		if (Physics.Raycast (MainCamera.transform.position, mainForward, out hit, 100) && hit.transform != transform.parent) {
 				CrosshairStationary.GetComponent<Image> ().rectTransform.position = MainCamera.WorldToScreenPoint (hit.point);
 		} else
-			CrosshairStationary.GetComponent<Image> ().rectTransform.position = MainCamera.WorldToScreenPoint (mainRay2.GetPoint (100f));
+			CrosshairStationary.GetComponent<Image> ().rectTransform.position = MainCamera.WorldToScreenPoint (mainRay.GetPoint (100f));
 
 		if (Bloom) {
 			var maxBloom = .7f;
 			var minBloom = .15f;
 			var BloomMax = new Vector3 (maxBloom, maxBloom, 1);
 			var BloomMin = new Vector3 (minBloom, minBloom, 1);
-			var Rigidbody = transform.GetComponent<Rigidbody> ();
+			var rb = transform.GetComponent<Rigidbody> ();
 			// Widens while moving faster than 0.1 or while the camera turned in the last check.
-			if (Rigidbody.velocity.magnitude >.1f||IsRotating) {
+			if (rb.velocity.magnitude >.1f||IsRotating) {
 
 				// With BloomDamp 1 at 60 fps, about 1/60 of the gap closes per frame. Z stays 1.
 				Size = 

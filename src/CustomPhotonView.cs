@@ -22,8 +22,8 @@ public class CustomPhotonView : MonoBehaviour
 	void Update()
 	{
 	    // Drops destroyed or empty entries so the loops below do not touch missing objects.
-	    ObjectsToSwitchOff = ObjectsToSwitchOff.Where(Transform => Transform != null).ToList();
-	    ObjectsToSwitchOn = ObjectsToSwitchOn.Where(Transform => Transform != null).ToList();
+	    ObjectsToSwitchOff = ObjectsToSwitchOff.Where(obj => obj != null).ToList();
+	    ObjectsToSwitchOn = ObjectsToSwitchOn.Where(obj => obj != null).ToList();
 
         PhotonView photonView = GetComponent<PhotonView>();
 

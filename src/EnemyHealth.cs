@@ -27,11 +27,11 @@ public class EnemyHealth : MonoBehaviour {
 	void Update () {
 		
 		if(Bar != null){
-			FloatingBar Defaults = Bar.GetComponent<FloatingBar>();
-			Defaults.HealthBar.maxValue = MaxArmour;
-			Defaults.HealthBar.value = Armour;
-			Defaults.HealthText.text = Armour.ToString()+"/"+MaxArmour.ToString();
-			Defaults.Name.text = TankName;
+			FloatingBar floatingBar = Bar.GetComponent<FloatingBar>();
+			floatingBar.HealthBar.maxValue = MaxArmour;
+			floatingBar.HealthBar.value = Armour;
+			floatingBar.HealthText.text = Armour.ToString()+"/"+MaxArmour.ToString();
+			floatingBar.Name.text = TankName;
 			
 			
 			// A dot product of zero or more means the enemy is level with or behind the camera, so

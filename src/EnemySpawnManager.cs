@@ -75,7 +75,7 @@ public class EnemySpawnManager : MonoBehaviour {
 
             // Destroyed Unity objects compare equal to null, so this drops them and lets the count
             // fall.
-            SpawnedEnemy = SpawnedEnemy.Where(GameObject => GameObject != null).ToList();
+            SpawnedEnemy = SpawnedEnemy.Where(enemy => enemy != null).ToList();
 
         }
        
@@ -121,15 +121,15 @@ public class EnemySpawnManager : MonoBehaviour {
             // Counted at once, so another call in the same frame sees this enemy.
             NumberOfTanksSpawned = SpawnedEnemy.Count;
 
-            var FloatingBar = FloatingBarManager.Instance.CreateFloatingBar();
+            var Bar = FloatingBarManager.Instance.CreateFloatingBar();
 
-            FloatingBar floatingBar = FloatingBar.GetComponent<FloatingBar>();
+            FloatingBar floatingBar = Bar.GetComponent<FloatingBar>();
             floatingBar.Target = Enemy.GetComponentInChildren<EnemyMovement>().TankTransform;
 
             int Armor = Enemy.GetComponentInChildren<EnemyHealth>().Armour;
             int MaxArmor = Enemy.GetComponentInChildren<EnemyHealth>().MaxArmour;
 
-            Enemy.GetComponentInChildren<EnemyHealth>().Bar = FloatingBar;
+            Enemy.GetComponentInChildren<EnemyHealth>().Bar = Bar;
 
             floatingBar.HealthBar.maxValue = MaxArmor;
             floatingBar.HealthBar.value = Armor;

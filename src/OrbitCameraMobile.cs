@@ -102,12 +102,12 @@ public class OrbitCameraMobile : MonoBehaviour {
         {
             if (PinchToZoom == true && Input.touchCount == 2)
             {
-                Touch TouchZeroPos = Input.GetTouch(0);
-                Touch TouchOnePos = Input.GetTouch(1);
+                Touch TouchZero = Input.GetTouch(0);
+                Touch TouchOne = Input.GetTouch(1);
                 // This is the finger gap last frame minus the gap now. Pinching in gives a
                 // positive value and moves the camera farther out.
-                float OldMag = (TouchZeroPos.position - TouchZeroPos.deltaPosition - (TouchOnePos.position - TouchOnePos.deltaPosition)).magnitude;
-                float NewMag = (TouchZeroPos.position - TouchOnePos.position).magnitude;
+                float OldMag = (TouchZero.position - TouchZero.deltaPosition - (TouchOne.position - TouchOne.deltaPosition)).magnitude;
+                float NewMag = (TouchZero.position - TouchOne.position).magnitude;
                 float TouchDelt = OldMag - NewMag;
                 Distance += (TouchDelt) * 2;
                 // Pinch and scroll both keep Distance between 0.7 and 1.5.

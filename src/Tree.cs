@@ -13,7 +13,7 @@ public class Tree : MonoBehaviour {
 	void Update () {
 		
 	}
-	void OnCollisionEnter(Collision COl)
+	void OnCollisionEnter(Collision collision)
 	{
 		rb.isKinematic = false;
 		rb.useGravity = true;

@@ -28,15 +28,15 @@ public class crosshair : MonoBehaviour {
 		Image Crosshair = CrosshairMoving.GetComponent<Image> ();
 		var shoot = transform.GetComponent<CannonShoot> ();
 		var hit = new RaycastHit ();
-		var forwardtransformfwd = bulletspawn.transform.TransformDirection (Vector3.forward * 50f);
+		var forward = bulletspawn.transform.TransformDirection (Vector3.forward * 50f);
 		// Raycast normalizes the direction, so the 50 factor only affects the no-hit position
 		// below.
-		Physics.Raycast (bulletspawn.transform.position, forwardtransformfwd, out hit, Mathf.Infinity);
+		Physics.Raycast (bulletspawn.transform.position, forward, out hit, Mathf.Infinity);
 		// hit.transform stays null when the ray struck nothing.
 		if (hit.transform) {
 			CrosshairMoving.GetComponent<Image> ().rectTransform.position = MainCamera.WorldToScreenPoint (hit.point);
 		} else {
-			CrosshairMoving.GetComponent<Image> ().rectTransform.position = MainCamera.WorldToScreenPoint (bulletspawn.transform.position + forwardtransformfwd);
+			CrosshairMoving.GetComponent<Image> ().rectTransform.position = MainCamera.WorldToScreenPoint (bulletspawn.transform.position + forward);
 		}
 
 
