@@ -20,8 +20,7 @@ public class DamageObject : MonoBehaviour {
 			// Destroy only takes effect at the end of the frame, so the explosion and wreck below
 			// still spawn at this object's position.
 			Destroy(gameObject);
-			GameObject Temp = Instantiate(Explosion,transform.position,transform.rotation) as GameObject;
-			Destroy(Temp,1);
+			Destroy(Instantiate(Explosion,transform.position,transform.rotation),1);
 			
 			if(DestroyedInstantiated == false && Destroyed != null){
 				

@@ -112,7 +112,7 @@ public class EnemyAi : MonoBehaviour {
 					 
 				 }
 				 
-				  GameObject HitEffect = Instantiate(Explosion.gameObject,hit.point,Quaternion.identity) as GameObject;				  
+				  Instantiate(Explosion.gameObject,hit.point,Quaternion.identity);
 			 }
 			if(ShootProjectile){
 				

@@ -30,8 +30,7 @@ public class FloatingBarManager : MonoBehaviour
     public GameObject CreateFloatingBar()
     {
         // Each call adds a new bar under ParentCanvas. The caller sets its target and values.
-        var Temp = NGUITools.AddChild(ParentCanvas, FloatingPrefab);
-        return Temp;
+        return NGUITools.AddChild(ParentCanvas, FloatingPrefab);
     }
 
 }

@@ -102,7 +102,7 @@ public class Gun : MonoBehaviour {
 			RemainingBullets--;
 			GameObject MuzzleFlash = Instantiate (Muzzle, MuzzlePoint.position, MuzzlePoint.rotation) as GameObject;
 			if (hit.transform != null) {
-				GameObject h = Instantiate (HitBlast, hit.point, Quaternion.identity) as GameObject;
+				Instantiate (HitBlast, hit.point, Quaternion.identity);
 			}
 			if (hit.transform != null && hit.transform.parent != null && hit.transform.parent.tag == "Player") {
 				TankHealth Target = hit.transform.parent.GetComponentInChildren<TankHealth> ();

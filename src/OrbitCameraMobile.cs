@@ -80,12 +80,12 @@ public class OrbitCameraMobile : MonoBehaviour {
             // Zoom FOV and Distance are only applied when the ray hits nothing.
             if (PinchToZoom == false) {
                 if (ZoomedIn == true) {
-                    MainCamera.fieldOfView = Mathf.Lerp(MainCamera.fieldOfView, (float)20, 10 * Time.deltaTime);
+                    MainCamera.fieldOfView = Mathf.Lerp(MainCamera.fieldOfView, 20f, 10 * Time.deltaTime);
                     Distance = 0;                               
                 }
                 else
                 {
-                    MainCamera.fieldOfView = Mathf.Lerp(MainCamera.fieldOfView, (float)60, 10 * Time.deltaTime);
+                    MainCamera.fieldOfView = Mathf.Lerp(MainCamera.fieldOfView, 60f, 10 * Time.deltaTime);
                     Distance = ZoomedOutDistance;
                     
                 }

@@ -26,7 +26,6 @@ public class crosshair : MonoBehaviour {
 		CrosshairMoving = GameObject.FindGameObjectWithTag ("CrosshairMoving");
 		CrossHairStationary = GameObject.FindGameObjectWithTag ("CrosshairStationary");
 		Image Crosshair = CrosshairMoving.GetComponent<Image> ();
-		var shoot = transform.GetComponent<CannonShoot> ();
 		var hit = new RaycastHit ();
 		var forward = bulletspawn.transform.TransformDirection (Vector3.forward * 50f);
 		// Raycast normalizes the direction, so the 50 factor only affects the no-hit position
@@ -41,8 +40,7 @@ public class crosshair : MonoBehaviour {
 
 
 		var rb = transform.GetComponent<Rigidbody> ();
-		float speed = 0f;
-		speed = rb.velocity.magnitude;
+		float speed = rb.velocity.magnitude;
 		var valueSample = 2;
 		timer += Time.smoothDeltaTime;
 		if (timer >= valueSample)
