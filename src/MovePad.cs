@@ -69,7 +69,7 @@ public class MovePad : MonoBehaviour {
 	/// </summary>
 	void Normalize()
 	{
-		InputAxis = new Vector2 (0, 0);
+		InputAxis = Vector2.zero;
 		FirstTouchPos = Vector2.zero;
 		SecondTouchPos = Vector2.zero;
 	}

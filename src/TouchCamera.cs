@@ -50,7 +50,7 @@ void Update() {
 				transform.position += transform.TransformDirection ((Vector3)((oldTouchPositions [0] + oldTouchPositions [1] - screen) * GetComponent<Camera> ().orthographicSize / screen.y));
 				// The cross product over both lengths is the sine of the turn. The clamp keeps
 				// Asin within ±1, and the division turns radians into degrees.
-				transform.localRotation *= Quaternion.Euler (new Vector3 (0, 0, Mathf.Asin (Mathf.Clamp ((oldTouchVector.y * newTouchVector.x - oldTouchVector.x * newTouchVector.y) / oldTouchDistance / newTouchDistance, -1, 1)) / 0.0174532925f));
+				transform.localRotation *= Quaternion.Euler (new Vector3 (0, 0, Mathf.Asin (Mathf.Clamp ((oldTouchVector.y * newTouchVector.x - oldTouchVector.x * newTouchVector.y) / oldTouchDistance / newTouchDistance, -1, 1)) / Mathf.Deg2Rad));
 				// Fingers moving from 100 px to 200 px apart halve the size, which zooms in.
 				GetComponent<Camera> ().orthographicSize *= oldTouchDistance / newTouchDistance;
 				transform.position -= transform.TransformDirection ((Vector3)((newTouchPositions [0] + newTouchPositions [1] - screen) * GetComponent<Camera> ().orthographicSize / screen.y));
