@@ -8,8 +8,6 @@ public class MeshCombiner : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Renderer = GetComponentsInChildren<MeshRenderer> ();
-		foreach (MeshRenderer r in Renderer) {
-		}
 	}
 	
 	// Update is called once per frame
