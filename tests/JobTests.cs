@@ -8,7 +8,7 @@ using Xunit;
 public class JobTests : GameTest
 {
 	[Fact]
-	public void J1_DownloadsThenLoadsSavesAndGoesStraightOnLater()
+	public void DownloadsThenLoadsSavesAndGoesStraightOnLater()
 	{
 		PlayerPrefs.SetInt("Coins", 500);
 		// As on a phone, the installed package's folder can't be written.
@@ -35,7 +35,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J2_IntroLoadsLoginAndManagersOutliveScenes()
+	public void IntroLoadsLoginAndManagersOutliveScenes()
 	{
 		Load("Startup");
 		Run("wait 9");
@@ -49,7 +49,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J3_RegisterLogInAndGoOn()
+	public void RegisterLogInAndGoOn()
 	{
 		Load("Login");
 		Run("wait 0.1", "click RegisterTab", "type RegUsername carol", "type RegEmail carol@example.com", "type RegPassword pw", "type RegRepassword pw", "click Register", "wait 0.1");
@@ -63,7 +63,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J4_MenusSwitchAndBackQuitsFromMain()
+	public void MenusSwitchAndBackQuitsFromMain()
 	{
 		Garage();
 		Run("click ShopButton");
@@ -79,7 +79,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J5_BuyEquipAndKeepAfterRestart()
+	public void BuyEquipAndKeepAfterRestart()
 	{
 		GameData.Coins = 6000;
 		Garage();
@@ -102,7 +102,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J6_PurchaseFailsUnpaidAndSaysSo()
+	public void PurchaseFailsUnpaidAndSaysSo()
 	{
 		Garage();
 		Run("click ShopButton", "click Buy_starterpack_coins");
@@ -113,7 +113,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J7_LevelLoadsBehindLoaderAndBannerCloses()
+	public void LevelLoadsBehindLoaderAndBannerCloses()
 	{
 		Garage();
 		Assert.True(Object.FindObjectOfType<AdMobPlugin>().bannerVisible);
@@ -127,7 +127,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J8_CampaignSpawnsFightsAndHitsTheBarrel()
+	public void CampaignSpawnsFightsAndHitsTheBarrel()
 	{
 		Campaign();
 		Assert.True(Find("TankControls").activeSelf);
@@ -148,7 +148,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J9_GameOverTalliesOnceSavesAndReturns()
+	public void GameOverTalliesOnceSavesAndReturns()
 	{
 		Campaign();
 		Tank.GetComponent<CannonShoot>().Kills = 3;
@@ -170,7 +170,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J10_MultiplayerMatchEndsWithScoreList()
+	public void MultiplayerMatchEndsWithScoreList()
 	{
 		Multiplayer();
 		Assert.True(GameTime.GameStarted);
@@ -213,7 +213,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J11_CapturingTheFlagWinsAfterTheCountdown()
+	public void CapturingTheFlagWinsAfterTheCountdown()
 	{
 		Multiplayer();
 		Assert.DoesNotContain("Exception", Log.ToString());
@@ -240,7 +240,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J12_CamerasOrbitZoomPanAndFollow()
+	public void CamerasOrbitZoomPanAndFollow()
 	{
 		Campaign();
 		var cam = Find<OrbitCameraMobile>("TankCamera");
@@ -263,7 +263,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J13_HudBarsStatsPadAndOwnerObjects()
+	public void HudBarsStatsPadAndOwnerObjects()
 	{
 		Campaign();
 		var bar = Find<FloatingBar>("FloatingBar(Clone)");
@@ -286,7 +286,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J14_SceneryScrollsAndSwitchesOff()
+	public void SceneryScrollsAndSwitchesOff()
 	{
 		Campaign();
 		Assert.Equal(Time.time * 0.005f, Find<Renderer>("Water").material.GetTextureOffset("_MainTex").x, 4);
@@ -297,7 +297,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J15_SoundFollowsSettings()
+	public void SoundFollowsSettings()
 	{
 		Campaign();
 		GameSettings.GameVolume = 0.5f;
@@ -314,7 +314,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J16_LeavingEndsTheMatchInEitherMode()
+	public void LeavingEndsTheMatchInEitherMode()
 	{
 		Campaign();
 		Run("click Leave");
@@ -329,7 +329,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J19_TestSceneMakesAnOfflineRoom()
+	public void TestSceneMakesAnOfflineRoom()
 	{
 		Load("Test");
 		Run("wait 4.9");

@@ -6,7 +6,7 @@ using Xunit;
 public class MoneyTests : GameTest
 {
 	[Fact]
-	public void J17_AddDeductSaveAndLoad()
+	public void AddDeductSaveAndLoad()
 	{
 		GameData.Coins = 100;
 		GameData.Cash = 5;
@@ -24,7 +24,7 @@ public class MoneyTests : GameTest
 	}
 
 	[Fact]
-	public void J18_ConnectivityIsFalseWithoutInternet()
+	public void ConnectivityIsFalseWithoutInternet()
 	{
 		Assert.False(Connectivity.Check());
 	}
